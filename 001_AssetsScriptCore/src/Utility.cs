@@ -1,0 +1,21 @@
+using System;
+using System.Diagnostics;
+
+namespace Assets.Script.Core
+{
+    public enum LogType
+    {
+        Debug,
+        Error,
+        Exception,
+        Notice,
+        Warning
+    }
+    /// <summary>
+    /// Callers pass a format string and arguments with a severity level.
+    /// </summary>
+    public interface IReporter
+    {
+        void WriteLine(LogType t, string fmt, params object[] args);
+    }
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+namespace Assets.Script.Client.Alpha3
+{
+    /// <summary>
+    /// Plays a sliding difficulty icon whenever the stage's defense quest points change.
+    /// </summary>
+    public class DefenseQuestIconSlider : ListenerObject
+    {
+        int _startPoint;
+
+        public DefenseQuestIconSlider()
+        {
+        }
+
+        void Awake()
+        {
+            StageListening    = true;
+        }
+
+        protected override void OnUpdate()
+        {
+            var endPoint            = CharacterManager.Me.StageCenter.Active.Record.DefenseQuestPoint;
+            var interval        = endPoint - _startPoint;
+            if (interval != 0)
+            {
+                // The first reading, while the start point is still zero, only records the value
+                // without animating.
+                if (_startPoint > 0)
+                {
+                    SlidingImage.CreateNew(
+                                           transform.position,
+                                           "Image/Difficulty",
+                                           interval > 0 ? SlidingImage.Direction.LeftToRight : SlidingImage.Direction.RightToLeft,
+                                           transform);
+                }
+
+                _startPoint = endPoint;
+            }
+        }
+    }
+}

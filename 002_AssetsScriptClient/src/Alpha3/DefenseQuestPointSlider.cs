@@ -1,0 +1,41 @@
+using UnityEngine;
+
+namespace Assets.Script.Client.Alpha3
+{
+    /// <summary>
+    /// Floats a signed label such as "+3" or "-2" whenever the stage's defense quest points change.
+    /// </summary>
+    public class DefenseQuestPointSlider : ListenerObject
+    {
+        int _startPoint;
+
+        public DefenseQuestPointSlider()
+        {
+        }
+
+        void Awake()
+        {
+            StageListening    = true;
+        }
+
+        protected override void OnUpdate()
+        {
+            var endPoint            = CharacterManager.Me.StageCenter.Active.Record.DefenseQuestPoint;
+            var interval        = endPoint - _startPoint;
+            if (interval != 0)
+            {
+                // The first reading, while the start point is still zero, only records the value
+                // without animating.
+                if (_startPoint > 0)
+                {
+                    SlidingLabel.CreateNew(transform.position,
+                                           interval.ToString("+#;-#;0"),
+                                           interval > 0 ? SlidingLabel.Direction.BottomToTop : SlidingLabel.Direction.TopToBottom,
+                                           transform);
+                }
+
+                _startPoint = endPoint;
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace Assets.Script.Client.Alpha3
+{
+    public class PauseButton : MonoBehaviour
+    {
+        public void OnClick()
+        {
+            // Pausing goes through the first PacketManagerChecker in the scene.
+            var pmc = FindObjectOfType<PacketManagerChecker>();
+            pmc.Pause();
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using Assets.Script.Packets;
+
+namespace Assets.Script.Client.PacketHandlers
+{
+    /// <summary>
+    /// Re-syncs servants of any character found through CharacterManager.
+    /// </summary>
+    public class ServantSyncerReply : GenericPacketHandler<Packets.ServantSyncerReply>
+    {
+        public override void Do()
+        {
+            // A character that is not loaded leaves this null.
+            var character = CharacterManager.Find(Packet.CharacterInstanceId);
+
+            foreach (var record in Packet.ServantDataRecords)
+            {
+                character.ServantCenter.Upsert(record, Logger.Reporter);
+            }
+        }
+    }
+}
