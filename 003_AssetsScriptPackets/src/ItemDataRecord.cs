@@ -1,0 +1,34 @@
+namespace Assets.Script.Packets
+{
+    using System.Runtime.InteropServices;
+    using Assets.Script.DataType;
+
+    [StructLayout(LayoutKind.Sequential, Size = 1)]
+    public struct ItemDataRecord
+    {
+        public override bool Equals(object obj)
+        {
+            return obj is ItemDataRecord && ObjectEquals.Equal(this, obj);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public static bool operator ==(ItemDataRecord lhs, ItemDataRecord rhs)
+        {
+            return lhs.Equals(rhs);
+        }
+
+        public static bool operator !=(ItemDataRecord lhs, ItemDataRecord rhs)
+        {
+            return !lhs.Equals(rhs);
+        }
+
+        public string IconImagePath { get; set; }
+        public string Key { get; set; }
+        public int Level { get; set; }
+        public ItemRoleType[] Roles { get; set; }
+    }
+}

@@ -1,0 +1,32 @@
+namespace Assets.Script.Packets
+{
+    using System.Runtime.InteropServices;
+    using Assets.Script.DataType;
+
+    [StructLayout(LayoutKind.Sequential, Size = 1)]
+    public struct RecipeLevelDataRecord
+    {
+        public override bool Equals(object obj)
+        {
+            return obj is RecipeLevelDataRecord && ObjectEquals.Equal(this, obj);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public static bool operator ==(RecipeLevelDataRecord lhs, RecipeLevelDataRecord rhs)
+        {
+            return lhs.Equals(rhs);
+        }
+
+        public static bool operator !=(RecipeLevelDataRecord lhs, RecipeLevelDataRecord rhs)
+        {
+            return !lhs.Equals(rhs);
+        }
+
+        public string Key { get; set; }
+        public int Level { get; set; }
+    }
+}

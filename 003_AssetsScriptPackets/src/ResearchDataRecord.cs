@@ -1,0 +1,29 @@
+namespace Assets.Script.Packets
+{
+    using System.Runtime.InteropServices;
+    using Assets.Script.DataType;
+
+    [StructLayout(LayoutKind.Sequential, Size = 1)]
+    public struct ResearchDataRecord
+    {
+        public override bool Equals(object obj)
+        {
+            return obj is ResearchDataRecord && ObjectEquals.Equal(this, obj);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public static bool operator ==(ResearchDataRecord lhs, ResearchDataRecord rhs)
+        {
+            return lhs.Equals(rhs);
+        }
+
+        public static bool operator !=(ResearchDataRecord lhs, ResearchDataRecord rhs)
+        {
+            return !lhs.Equals(rhs);
+        }
+    }
+}
