@@ -33,5 +33,13 @@ namespace Assets.Script.Client
             Debug.LogWarning("Use in Start, not Awake.");
             return Object.FindObjectsOfType<T>();
         }
+
+        /// <summary>
+        /// The object itself and every object below it.
+        /// </summary>
+        public static IEnumerable<GameObject> GetChildrenRecursively(this GameObject root, bool includeInactive)
+        {
+            return root.GetComponentsInChildren<Transform>(includeInactive).Select(t => t.gameObject);
+        }
     }
 }

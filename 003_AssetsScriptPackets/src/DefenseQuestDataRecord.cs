@@ -34,5 +34,6 @@ namespace Assets.Script.Packets
         public int MaxPoint { get; set; }
         public int Stage { get; set; }
         public bool Start { get; set; }
+        public int TotalDamage { get; set; }
     }
 }

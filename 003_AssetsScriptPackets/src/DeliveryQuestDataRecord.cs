@@ -34,6 +34,8 @@ namespace Assets.Script.Packets
         public DateTime ExpireTime { get; set; }
         public long InstanceId { get; set; }
         public ItemPartType ItemPart { get; set; }
+        public string ObjectKey { get; set; }
+        public int ObjectLevel { get; set; }
         public int ObjectQuantity { get; set; }
         public QuestStepType Step { get; set; }
     }

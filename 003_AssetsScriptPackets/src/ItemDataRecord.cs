@@ -26,9 +26,11 @@ namespace Assets.Script.Packets
             return !lhs.Equals(rhs);
         }
 
+        public string DisplayName { get; set; }
         public string IconImagePath { get; set; }
         public string Key { get; set; }
         public int Level { get; set; }
+        public long Quantity { get; set; }
         public ItemRoleType[] Roles { get; set; }
     }
 }

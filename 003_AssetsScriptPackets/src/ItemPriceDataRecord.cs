@@ -28,5 +28,6 @@ namespace Assets.Script.Packets
 
         public string Key { get; set; }
         public int Level { get; set; }
+        public int PriceAsGold { get; set; }
     }
 }

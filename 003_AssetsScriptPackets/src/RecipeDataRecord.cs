@@ -28,6 +28,7 @@ namespace Assets.Script.Packets
 
         public int Demand { get; set; }
         public int DemandTurnover { get; set; }
+        public string DisplayName { get; set; }
         public float Exp { get; set; }
         public bool ExtraServantSlot1 { get; set; }
         public bool ExtraServantSlot2 { get; set; }
@@ -40,6 +41,7 @@ namespace Assets.Script.Packets
         public bool Learned { get; set; }
         public int Level { get; set; }
         public BuyingPriceData[] Materials { get; set; }
+        public int MaxDemand { get; set; }
         public float MaxExp { get; set; }
         public bool Open { get; set; }
         public string PartDisplayName { get; set; }

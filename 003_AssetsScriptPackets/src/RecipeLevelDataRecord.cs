@@ -26,7 +26,9 @@ namespace Assets.Script.Packets
             return !lhs.Equals(rhs);
         }
 
+        public int Durability { get; set; }
         public string Key { get; set; }
         public int Level { get; set; }
+        public int ManufacturingLeadTimeMilliseconds { get; set; }
     }
 }

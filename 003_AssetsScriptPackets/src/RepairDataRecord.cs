@@ -30,6 +30,7 @@ namespace Assets.Script.Packets
         public int Exp { get; set; }
         public int Group { get; set; }
         public long InstanceId { get; set; }
+        public string ItemBackKey { get; set; }
         public int ItemBackQuantity { get; set; }
         public string ObjectKey { get; set; }
         public int ObjectLevel { get; set; }

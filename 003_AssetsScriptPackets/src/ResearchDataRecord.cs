@@ -25,5 +25,10 @@ namespace Assets.Script.Packets
         {
             return !lhs.Equals(rhs);
         }
+
+        // Ids and Levels are parallel arrays: the wire format (XmlSerializer) has no dictionaries.
+        public ResearchIdType[] Ids { get; set; }
+        public int[] Levels { get; set; }
+        public int[] RPointSlotLevels { get; set; }
     }
 }
