@@ -4,8 +4,8 @@ using System;
 namespace Assets.Script.Client
 {
     /// <summary>
-    /// Periodic watchdog, every 5 s, that asks the server for the defence quest when there is none
-    /// or when the active one is past its end with no answer.
+    /// Periodic watchdog, every 5 s, that asks the server for the defence quest when the active one
+    /// is past its end with no answer.
     /// </summary>
     public class DefenseQuestCheckTask : ScheduledTask
     {
@@ -29,7 +29,7 @@ namespace Assets.Script.Client
         {
             var active = CharacterManager.Me.DefenseQuestCenter.Active;
             // The same 5 s grace as CharacterActionCheckTask lets a pending reply arrive first.
-            if (active == null || active.Record.DoneTime.AddSeconds(5.0) < TimeHelper.Now)
+            if (active != null && active.Record.DoneTime.AddSeconds(5.0) < TimeHelper.Now)
             {
                 CharacterManager.Me.Command.DefenseQuestSync = true;
             }

@@ -5,8 +5,8 @@ using System.Linq;
 namespace Assets.Script.Client
 {
     /// <summary>
-    /// Periodic watchdog, every 5 s, that asks the server for the delivery quests when none is
-    /// known or one is past its expiry with no answer.
+    /// Periodic watchdog, every 5 s, that asks the server for the delivery quests when one is past
+    /// its expiry with no answer.
     /// </summary>
     public class DeliveryQuestCheckTask : ScheduledTask
     {
@@ -28,8 +28,7 @@ namespace Assets.Script.Client
 
         public override bool Tick()
         {
-            var quests = CharacterManager.Me.DeliveryQuestCenter.All;
-            if (!quests.Any() || quests.Any(t => t.Record.ExpireTime.AddSeconds(5.0) < TimeHelper.Now))
+            if (CharacterManager.Me.DeliveryQuestCenter.All.Any(t => t.Record.ExpireTime.AddSeconds(5.0) < TimeHelper.Now))
             {
                 CharacterManager.Me.Command.DeliveryQuestSync = true;
             }

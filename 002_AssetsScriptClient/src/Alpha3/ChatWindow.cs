@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UI.List;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -30,8 +30,14 @@ namespace Assets.Script.DataType
         SignUpWait
     }
 
+    /// <summary>
+    /// The parts that delivery quests ask for; the client names none, the game data does.
+    /// </summary>
     public enum ItemPartType
     {
+        Frame,
+        Gear,
+        Rope
     }
 
     /// <summary>
