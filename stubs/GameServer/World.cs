@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Serialization;
+using Assets.Script.DataType;
 using Assets.Script.Packets;
 
 namespace GameServer
@@ -168,6 +169,57 @@ namespace GameServer
             _me.Record.Online = false;
             _user.Playing = null;
             return new PlayEndReply { CharacterDataRecord = _me.Record };
+        }
+
+        /// <summary>
+        /// A struct record changed where it stands in its list.
+        /// </summary>
+        public delegate void Change<T>(ref T value);
+
+        static bool Edit<T>(List<T> list, Predicate<T> match, Change<T> change)
+        {
+            var index = list.FindIndex(match);
+            if (index < 0)
+                return false;
+            var value = list[index];
+            change(ref value);
+            list[index] = value;
+            return true;
+        }
+
+        bool Has(ItemRoleType role, long quantity) => _me.Items.Where(t => t.Roles.Contains(role)).Sum(t => t.Quantity) >= quantity;
+
+        /// <summary>
+        /// Takes the quantity from the stacks of the role, in order; false, and nothing taken, when short.
+        /// </summary>
+        bool Pay(ItemRoleType role, long quantity)
+        {
+            if (!Has(role, quantity))
+                return false;
+            for (var i = 0; i < _me.Items.Count && quantity > 0; i++)
+            {
+                var item = _me.Items[i];
+                if (!item.Roles.Contains(role))
+                    continue;
+                var taken = Math.Min(quantity, item.Quantity);
+                item.Quantity -= taken;
+                quantity -= taken;
+                _me.Items[i] = item;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Adds to the stack of that key and level; a new level starts from the key's other stack.
+        /// </summary>
+        void Give(string key, int level, long quantity)
+        {
+            if (Edit(_me.Items, t => t.Key == key && t.Level == level, (ref ItemDataRecord t) => t.Quantity += quantity))
+                return;
+            var item = _me.Items.First(t => t.Key == key);
+            item.Level = level;
+            item.Quantity = quantity;
+            _me.Items.Add(item);
         }
 
         static T Copy<T>(T value)

@@ -236,8 +236,13 @@ namespace Player
                 shown.Append($"  fillAmount={image.fillAmount.ToString("0.###", CultureInfo.InvariantCulture)}");
             if (shown.Length > 0)
                 Console.WriteLine(path + shown);
-            foreach (var child in EngineHost.GetChildren(go))
-                Print(child, path + "/" + child.name);
+            var children = EngineHost.GetChildren(go).ToArray();
+            foreach (var child in children)
+            {
+                // Siblings sharing a name, such as list entries, are told apart as Name[i].
+                var same = children.Where(t => t.name == child.name).ToList();
+                Print(child, path + "/" + child.name + (same.Count > 1 ? $"[{same.IndexOf(child)}]" : ""));
+            }
         }
 
         static string Lower(bool value) => value ? "true" : "false";
@@ -251,7 +256,7 @@ namespace Player
         /// <summary>
         /// PATH Component.Method [ARG]: what a tap or an edit wired in the scene would run.
         /// </summary>
-        static void Call(string rest)
+        public static void Call(string rest)
         {
             var parts = rest.Split(' ', 3);
             if (parts.Length < 2 || !parts[1].Contains('.'))
@@ -281,7 +286,7 @@ namespace Player
         /// <summary>
         /// PATH TEXT: the InputField's text, as typed.
         /// </summary>
-        static void TypeText(string rest)
+        public static void TypeText(string rest)
         {
             var parts = rest.Split(' ', 2);
             var input = Find(parts[0]).GetComponent<InputField>() ??

@@ -183,14 +183,25 @@ namespace UnityEngine
         /// A live scene or DontDestroyOnLoad object by its slash-separated path of names from a
         /// root, inactive ones included.
         /// </summary>
+        /// <summary>
+        /// A segment "Name[i]" picks the i-th (from 0) of the siblings sharing that name.
+        /// </summary>
         public static GameObject Find(string path) => FindIn(Roots.ToArray(), path.Trim('/').Split('/'), 0);
 
         static GameObject FindIn(IEnumerable<GameObject> level, string[] names, int index)
         {
-            foreach (var go in level)
+            var name = names[index];
+            var ordinal = -1;
+            if (name.EndsWith("]") && name.LastIndexOf('[') > 0)
             {
-                if (go.name != names[index])
-                    continue;
+                ordinal = int.Parse(name.Substring(name.LastIndexOf('[') + 1).TrimEnd(']'));
+                name = name.Substring(0, name.LastIndexOf('['));
+            }
+            var matches = level.Where(go => go.name == name).ToArray();
+            if (ordinal >= 0)
+                matches = ordinal < matches.Length ? new[] { matches[ordinal] } : new GameObject[0];
+            foreach (var go in matches)
+            {
                 if (index == names.Length - 1)
                     return go;
                 var found = FindIn(GetChildren(go), names, index + 1);

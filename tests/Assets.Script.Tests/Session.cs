@@ -49,6 +49,13 @@ namespace Assets.Script.Tests
 
         public Character Me => CharacterManager.Me;
 
+        /// <summary>
+        /// A tap, as the Player's call command does it: "PATH Component.Method [ARG]".
+        /// </summary>
+        public static void Call(string command) => Player.Program.Call(command);
+
+        public static void Type(string path, string text) => Player.Program.TypeText(path + " " + text);
+
         public static T Find<T>(string path) => EngineHost.Find(path).GetComponent<T>();
 
         public static string Text(string path) => Find<Text>(path).text;
