@@ -17,18 +17,17 @@ namespace Assets.Script.Client
         }
 
         /// <summary>
-        /// Only the first call creates and schedules the instance; later calls just move its next
-        /// run time and keep the first reporter.
+        /// Only the first call creates the instance; later calls move its next run time, keep the
+        /// first reporter, and schedule it again after the manager was cleared.
         /// </summary>
         public static void StartNew(System.DateTime time, IReporter reporter)
         {
             if (_instance == null)
             {
                 _instance = new CharacterActionCheckTask(reporter);
-
-                ScheduledTaskManager.Add(_instance);
             }
 
+            ScheduledTaskManager.Add(_instance);
             _instance.Time = time;
         }
 

@@ -30,11 +30,6 @@ namespace Player
             RegisterPrefabs();
         }
 
-        static void TitleScene()
-        {
-            Build.Child<Canvas>(null, "Canvas");
-        }
-
         static void MainScene()
         {
             var canvas = Build.Child<Canvas>(null, "Canvas").transform;
@@ -63,6 +58,7 @@ namespace Player
             Build.Add<CharacterNameUpdater>(name.gameObject, u => u._text = name);
             Build.Child<BuffStatus>(hud, "BuffStatus");
             Build.Child<DebuffStatus>(hud, "DebuffStatus");
+            Build.Add<MainButton>(Build.Child<Button>(hud, "MainButton").gameObject);
         }
 
         static void Home(Transform canvas, List<GameObject> windows)

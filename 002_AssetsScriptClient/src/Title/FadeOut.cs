@@ -7,8 +7,6 @@ using UnityEngine.UI;
 
 using Facebook.Unity;
 
-using Core;
-using Packet;
 
 namespace Assets.Script.Client.Title
 {

@@ -1,0 +1,84 @@
+using System.Collections;
+using Assets.Script.Packets;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Assets.Script.Client.Title
+{
+    /// <summary>
+    /// The title scene's start: loads the locale table, offers the sign-ins, shows the slots, and
+    /// enters the main scene once the chosen character's game data is in.
+    /// </summary>
+    public class TitleMainLoop : MonoBehaviour
+    {
+        public FadeOut _fadeOut;
+        public GameObject _gameSlotWindow;
+        public GameObject _newCharacterNameWindow;
+
+        public static void ShowNewCharacterNameWindow()
+        {
+            FindObjectOfType<TitleMainLoop>()._newCharacterNameWindow.SetActive(true);
+        }
+
+        void Awake()
+        {
+            GameStateHelper.OnLogin += GameStateHelper_OnLogin;
+            GameStateHelper.OnMyUserDataReceived += GameStateHelper_OnMyUserDataReceived;
+            GameStateHelper.OnMyCharacterDataReceived += GameStateHelper_OnMyCharacterDataReceived;
+            GameStateHelper.OnMyGameDataReceived += GameStateHelper_OnMyGameDataReceived;
+        }
+
+        IEnumerator Start()
+        {
+            // Slots format their texts from the table, so nothing is offered before it is in.
+            yield return StartCoroutine(LocaleStringManager.Initialize());
+
+            // Back from play the user is still signed in.
+            if (GameStateHelper.ReturnToMain)
+                _gameSlotWindow.SetActive(true);
+            else
+                _fadeOut.gameObject.SetActive(true);
+        }
+
+        void GameStateHelper_OnLogin()
+        {
+            PacketManager.Send(new MyUserData());
+        }
+
+        void GameStateHelper_OnMyUserDataReceived()
+        {
+            _gameSlotWindow.SetActive(true);
+        }
+
+        void GameStateHelper_OnMyCharacterDataReceived()
+        {
+            // As LoginBypass: no earlier session's state mixes with the new game data.
+            DefenseQuestManager.Clear();
+            DeliveryQuestManager.Clear();
+            GuildManager.Clear();
+            GuildRequestManager.Clear();
+            ItemManager.Clear();
+            ItemPriceManager.Clear();
+            RecipeManager.Clear();
+            RepairManager.Clear();
+            ScheduledTaskManager.Clear();
+            ServantManager.Clear();
+
+            PacketManager.Send(new MyGameData());
+        }
+
+        void GameStateHelper_OnMyGameDataReceived()
+        {
+            // MainLoop.Start skips the sign-in since the data is already received.
+            SceneManager.LoadScene(1);
+        }
+
+        void OnDestroy()
+        {
+            GameStateHelper.OnLogin -= GameStateHelper_OnLogin;
+            GameStateHelper.OnMyUserDataReceived -= GameStateHelper_OnMyUserDataReceived;
+            GameStateHelper.OnMyCharacterDataReceived -= GameStateHelper_OnMyCharacterDataReceived;
+            GameStateHelper.OnMyGameDataReceived -= GameStateHelper_OnMyGameDataReceived;
+        }
+    }
+}
