@@ -26,8 +26,11 @@ namespace Assets.Script.Tests
                 Player.Scenes.Register();
             _registered = true;
             EngineHost.Reset();
-            // An earlier session's play is over.
+            // An earlier session's play is over, and the device's settings outlive it in this process.
             GameStateHelper.PlayEnd();
+            GameStateHelper.ReturnToMain = false;
+            Configuration.Platform = Assets.Script.Packets.PlatformType.Guest;
+            Configuration.Token = null;
             EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "AssetsScriptTests", Guid.NewGuid().ToString("N"));
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

@@ -13,7 +13,7 @@ namespace Assets.Script.Tests
     /// <summary>
     /// The Title scene: sign-ins, the character slots and the way into play (T1-T9).
     /// </summary>
-    public class TitleTests : IDisposable
+    public class TitleTests
     {
         const string Rows = "Canvas/GameSlotWindow/ListBox/ContentRoot";
         const string Entry = Rows + "/GameSlotEntry(Clone)";
@@ -38,14 +38,6 @@ namespace Assets.Script.Tests
         /// </summary>
         static string[] Names() => EngineHost.GetChildren(EngineHost.Find(Rows))
             .Select(t => t.GetComponent<GameSlotEntry>().ActiveCharacter?.Record.Name ?? "").ToArray();
-
-        // The device's settings outlive a session in this process.
-        public void Dispose()
-        {
-            Configuration.Platform = PlatformType.Guest;
-            Configuration.Token = null;
-            GameStateHelper.ReturnToMain = false;
-        }
 
         [Fact]
         public void T1_AGuestSignsInAsTheWorldsGuest()
