@@ -42,6 +42,7 @@ namespace Player
             var windows = new List<GameObject>();
             Hud(hud);
             Home(canvas, windows);
+            Workshop(canvas, hud, windows);
             Chat(canvas, hud, windows);
             Notice(canvas, windows);
             Pause(canvas, hud, windows);

@@ -31,7 +31,7 @@ namespace Assets.Script.Client.Alpha3
                     SlidingImage.CreateNew(
                                            transform.position,
                                            "Image/Difficulty",
-                                           interval > 0 ? SlidingImage.Direction.LeftToRight : SlidingImage.Direction.RightToLeft,
+                                           interval > 0 ? SlidingImage.Direction.Top : SlidingImage.Direction.Bottom,
                                            transform);
                 }
 

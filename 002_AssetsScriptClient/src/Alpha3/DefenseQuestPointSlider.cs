@@ -30,7 +30,7 @@ namespace Assets.Script.Client.Alpha3
                 {
                     SlidingLabel.CreateNew(transform.position,
                                            interval.ToString("+#;-#;0"),
-                                           interval > 0 ? SlidingLabel.Direction.BottomToTop : SlidingLabel.Direction.TopToBottom,
+                                           interval > 0 ? SlidingLabel.Direction.Top : SlidingLabel.Direction.Bottom,
                                            transform);
                 }
 

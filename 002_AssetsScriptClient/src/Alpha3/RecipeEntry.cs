@@ -262,7 +262,7 @@ namespace Assets.Script.Client.Alpha3
 
 	        // Empty slots are dropped, so two materials give an array of length two in display
 	        // order.
-	        return result.Where(t => t != null).ToArray();
+	        return result.Where(t => !t.Equals(default(BuyingPriceData))).ToArray();
 	    }
 
 	    #endregion
@@ -399,7 +399,7 @@ namespace Assets.Script.Client.Alpha3
 				}
 
 				// The sliding icon goes up on a rise and down on a fall.
-				SlidingImage.CreateNew(_demandIconImage.transform.position, "Image/Demand", (delta > 0) ? SlidingImage.Direction.Up : SlidingImage.Direction.Down, _demandIconImage.transform);
+				SlidingImage.CreateNew(_demandIconImage.transform.position, "Image/Demand", (delta > 0) ? SlidingImage.Direction.Top : SlidingImage.Direction.Bottom, _demandIconImage.transform);
 			}
 		}
 
@@ -425,7 +425,7 @@ namespace Assets.Script.Client.Alpha3
 				}
 
 				// The same rule as for demand applies to the result quantity.
-				SlidingImage.CreateNew(_quantityIconImage.transform.position, "Image/Slot", (delta > 0) ? SlidingImage.Direction.Up : SlidingImage.Direction.Down, _quantityIconImage.transform);
+				SlidingImage.CreateNew(_quantityIconImage.transform.position, "Image/Slot", (delta > 0) ? SlidingImage.Direction.Top : SlidingImage.Direction.Bottom, _quantityIconImage.transform);
 			}
 		}
 

@@ -244,7 +244,7 @@ namespace Assets.Script.Client.Alpha3
 					_listBox.Sort<RecipeEntry>(
 						entries =>
 						entries.OrderByDescending(t => t.Favorite)
-							.ThenByDescending(t => t.ActiveRecipe.Record.Learned).ThenByDescending(t => t.ActiveRecipe.Record.Materials.Any(tt => tt.ItemRole == ItemRoleType.COAL))
+							.ThenByDescending(t => t.ActiveRecipe.Record.Learned).ThenByDescending(t => t.ActiveRecipe.Record.Materials.Any(tt => tt.ItemRole == ItemRoleType.Coal))
 							.ThenBy(t => t.ActiveRecipe.DisplayName).ToArray()
 					);
 					break;
@@ -252,7 +252,7 @@ namespace Assets.Script.Client.Alpha3
 					_listBox.Sort<RecipeEntry>(
 						entries =>
 						entries.OrderByDescending(t => t.Favorite)
-							.ThenByDescending(t => t.ActiveRecipe.Record.Learned).ThenByDescending(t => t.ActiveRecipe.Record.Materials.Any(tt => tt.ItemRole == ItemRoleType.FIBER))
+							.ThenByDescending(t => t.ActiveRecipe.Record.Learned).ThenByDescending(t => t.ActiveRecipe.Record.Materials.Any(tt => tt.ItemRole == ItemRoleType.Fiber))
 							.ThenBy(t => t.ActiveRecipe.DisplayName).ToArray()
 					);
 					break;
@@ -260,7 +260,7 @@ namespace Assets.Script.Client.Alpha3
 					_listBox.Sort<RecipeEntry>(
 						entries =>
 						entries.OrderByDescending(t => t.Favorite)
-							.ThenByDescending(t => t.ActiveRecipe.Record.Learned).ThenByDescending(t => t.ActiveRecipe.Record.Materials.Any(tt => tt.ItemRole == ItemRoleType.HIDE))
+							.ThenByDescending(t => t.ActiveRecipe.Record.Learned).ThenByDescending(t => t.ActiveRecipe.Record.Materials.Any(tt => tt.ItemRole == ItemRoleType.Leather))
 							.ThenBy(t => t.ActiveRecipe.DisplayName).ToArray()
 					);
 					break;
@@ -268,7 +268,7 @@ namespace Assets.Script.Client.Alpha3
 					_listBox.Sort<RecipeEntry>(
 						entries =>
 						entries.OrderByDescending(t => t.Favorite)
-							.ThenByDescending(t => t.ActiveRecipe.Record.Learned).ThenByDescending(t => t.ActiveRecipe.Record.Materials.Any(tt => tt.ItemRole == ItemRoleType.IRON))
+							.ThenByDescending(t => t.ActiveRecipe.Record.Learned).ThenByDescending(t => t.ActiveRecipe.Record.Materials.Any(tt => tt.ItemRole == ItemRoleType.Iron))
 							.ThenBy(t => t.ActiveRecipe.DisplayName).ToArray()
 					);
 					break;
@@ -276,7 +276,7 @@ namespace Assets.Script.Client.Alpha3
 					_listBox.Sort<RecipeEntry>(
 						entries =>
 						entries.OrderByDescending(t => t.Favorite)
-							.ThenByDescending(t => t.ActiveRecipe.Record.Learned).ThenByDescending(t => t.ActiveRecipe.Record.Materials.Any(tt => tt.ItemRole == ItemRoleType.STONE))
+							.ThenByDescending(t => t.ActiveRecipe.Record.Learned).ThenByDescending(t => t.ActiveRecipe.Record.Materials.Any(tt => tt.ItemRole == ItemRoleType.Stone))
 							.ThenBy(t => t.ActiveRecipe.DisplayName).ToArray()
 					);
 					break;
@@ -284,7 +284,7 @@ namespace Assets.Script.Client.Alpha3
 					_listBox.Sort<RecipeEntry>(
 						entries =>
 						entries.OrderByDescending(t => t.Favorite)
-							.ThenByDescending(t => t.ActiveRecipe.Record.Learned).ThenByDescending(t => t.ActiveRecipe.Record.Materials.Any(tt => tt.ItemRole == ItemRoleType.SULFUR))
+							.ThenByDescending(t => t.ActiveRecipe.Record.Learned).ThenByDescending(t => t.ActiveRecipe.Record.Materials.Any(tt => tt.ItemRole == ItemRoleType.Sulfur))
 							.ThenBy(t => t.ActiveRecipe.DisplayName).ToArray()
 					);
 					break;
@@ -292,7 +292,7 @@ namespace Assets.Script.Client.Alpha3
 					_listBox.Sort<RecipeEntry>(
 						entries =>
 						entries.OrderByDescending(t => t.Favorite)
-							.ThenByDescending(t => t.ActiveRecipe.Record.Learned).ThenByDescending(t => t.ActiveRecipe.Record.Materials.Any(tt => tt.ItemRole == ItemRoleType.WOOD))
+							.ThenByDescending(t => t.ActiveRecipe.Record.Learned).ThenByDescending(t => t.ActiveRecipe.Record.Materials.Any(tt => tt.ItemRole == ItemRoleType.Wood))
 							.ThenBy(t => t.ActiveRecipe.DisplayName).ToArray()
 					);
 					break;

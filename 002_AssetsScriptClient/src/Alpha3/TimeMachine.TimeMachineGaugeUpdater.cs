@@ -31,13 +31,13 @@ namespace Assets.Script.Client.Alpha3
                 SlidingImage.CreateNew(
                     _slidingBasisPosition1.transform.position,
                     "Image/TimeMachine",
-                    Delta > 0 ? SlidingImage.Direction.Up : SlidingImage.Direction.Down,
+                    Delta > 0 ? SlidingImage.Direction.Top : SlidingImage.Direction.Bottom,
                     _slidingBasisPosition1.transform);
 
                 SlidingLabel.CreateNew(
                     _slidingBasisPosition2.transform.position,
                     Delta.ToString("+#;-#;0"),
-                    Delta > 0 ? SlidingLabel.Direction.Up : SlidingLabel.Direction.Down,
+                    Delta > 0 ? SlidingLabel.Direction.Top : SlidingLabel.Direction.Bottom,
                     _slidingBasisPosition2.transform);
 
                 if (Delta > 0)
