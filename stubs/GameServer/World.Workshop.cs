@@ -37,7 +37,7 @@ namespace GameServer
 
         /// <summary>
         /// Sets the end of the running behaviour's next cycle: a forging takes the recipe level's
-        /// lead time, anything else a few seconds.
+        /// lead time, a research the game's research time, anything else a few seconds.
         /// </summary>
         void ScheduleCycle()
         {
@@ -46,6 +46,10 @@ namespace GameServer
             {
                 var recipe = _me.Recipes.First(t => t.Key == BehaviorKey);
                 milliseconds = _me.RecipeLevels.First(t => t.Key == recipe.Key && t.Level == recipe.Level).ManufacturingLeadTimeMilliseconds;
+            }
+            else if (_me.Record.CurrentBehavior == CharacterBehaviorType.Research)
+            {
+                milliseconds = GameData.ResearchTimeSeconds * 1000;
             }
             _me.Record.CurrentBehaviorTime = DateTime.UtcNow.AddMilliseconds(milliseconds);
         }

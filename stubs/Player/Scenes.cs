@@ -37,6 +37,7 @@ namespace Player
             var windows = new List<GameObject>();
             Hud(hud);
             Home(canvas, windows);
+            Research(hud, windows);
             Workshop(canvas, hud, windows);
             Chat(canvas, hud, windows);
             Notice(canvas, windows);
@@ -46,7 +47,7 @@ namespace Player
                 m._windows = windows.ToArray();
                 m._characterActionObject = Build.Child<CharacterActionObject>(canvas, "CharacterActionObject", active: false);
                 m._losePanel = Build.Child<LosePanel>(canvas, "LosePanel", active: false);
-                m._winPanel = Build.Child<WinPanel>(canvas, "WinPanel", active: false);
+                m._winPanel = Build.Child<WinPanel>(canvas, "WinPanel", p => Build.Child<Text>(p.transform, "Text").text = "$win", active: false);
             });
             Build.Add<BgmPlayer>(mainLoop.gameObject);
             Build.Child<PacketManagerChecker>(null, "PacketManagerChecker");

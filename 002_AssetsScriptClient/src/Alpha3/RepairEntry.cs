@@ -62,7 +62,7 @@ namespace Assets.Script.Client.Alpha3
                 var itemPart = GameDataManager.GetItemPartByKey(_activeRepair.Record.ObjectKey);
                 NoticeBoxPanel.Show(
                     string.Format(LocaleStringManager.Table["$c_repairguide"],
-                        LocaleStringManager.Table[itemPart.DisplayName]), 3);
+                        LocaleStringManager.Table[itemPart.DisplayName]), 3, true);
             }
         }
 
