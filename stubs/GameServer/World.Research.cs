@@ -20,6 +20,7 @@ namespace GameServer
                 return null;
             _me.Research.Ids = _me.Research.Ids.Append(p.Id).ToArray();
             _me.Research.Levels = _me.Research.Levels.Append(1).ToArray();
+            StepRPointSlots();
             return new SlotOpenReply { CharacterInstanceId = _me.Record.InstanceId, ItemDataRecords = _me.Items.ToArray(), ResearchDataRecord = _me.Research };
         }
 
@@ -36,19 +37,37 @@ namespace GameServer
             if (!paid)
                 return null;
             _me.Research.Levels[index] = level + 1;
+            StepRPointSlots();
             return new SlotUpgradeReply { CharacterInstanceId = _me.Record.InstanceId, ItemDataRecords = _me.Items.ToArray(), ResearchDataRecord = _me.Research };
         }
 
         bool IsTalent(ResearchIdType id) => GameData.OrderedTalents.Contains(id);
 
+        // The research servant slots in order: RPointSlotLevels keeps their ids' levels.
+        static readonly ResearchIdType[] RPointSlots =
+        {
+            ResearchIdType.B20Recovery, ResearchIdType.S7RecoveryBasicSlot, ResearchIdType.S13RecoveryPremiumSlot,
+            ResearchIdType.S37RecoveryGoldSlot, ResearchIdType.S57RecoveryPlatinumSlot, ResearchIdType.S77RecoveryDiamondSlot
+        };
+
+        void StepRPointSlots()
+        {
+            _me.Research.RPointSlotLevels = RPointSlots
+                .Select(id => Array.IndexOf(_me.Research.Ids, id))
+                .Select(i => i < 0 ? 0 : _me.Research.Levels[i]).ToArray();
+        }
+
         /// <summary>
-        /// The slot a servant-slot id opens, from the number its name ends with (Auto3, _L3, Lv2);
-        /// 1 when there is none.
+        /// The slot a servant-slot id opens, as the lock windows number them from 2: a research slot
+        /// by its place, any other by the number its name ends with (Slot 2, Slot_L2 3, SlotUpgradeLv2 3).
         /// </summary>
         static int SlotNumber(ResearchIdType id)
         {
+            var place = Array.IndexOf(RPointSlots, id);
+            if (place >= 0)
+                return place + 1;
             var digits = new string(id.ToString().Reverse().TakeWhile(char.IsAsciiDigit).Reverse().ToArray());
-            return digits.Length > 0 ? int.Parse(digits) : 1;
+            return (digits.Length > 0 ? int.Parse(digits) : 1) + 1;
         }
     }
 }

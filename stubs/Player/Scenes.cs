@@ -38,6 +38,7 @@ namespace Player
             Hud(hud);
             Home(canvas, windows);
             Workshop(canvas, hud, windows);
+            Servants(canvas, windows);
             Chat(canvas, hud, windows);
             Notice(canvas, windows);
             Pause(canvas, hud, windows);

@@ -129,7 +129,7 @@ namespace Assets.Script.Client.Alpha3
 						}
 
 						_candidateListBox.Add<ServantCard>
-							(t => t.SetServantCandidate(role, ItemRoleType.Servant, i, _targetIndex, recipe));
+							(t => t.SetServantCandidate(role, ItemRoleType.PartResourceCard, i, _targetIndex, recipe));
 					}
 				}
 			}

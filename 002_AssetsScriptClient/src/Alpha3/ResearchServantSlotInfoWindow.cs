@@ -9,7 +9,7 @@ namespace Assets.Script.Client.Alpha3
     public class ResearchServantSlotInfoWindow : ListenerObject
     {
         private const ServantRoleType _role = ServantRoleType.Employee;
-        private ItemRoleType _targetItemRole = ItemRoleType.EmployeeCandidate;
+        private ItemRoleType _targetItemRole = ItemRoleType.ReservoirCard;
         private int _activeLevel;
         private Servant _activeServant;
         public ServantCard _activeServantCard;
@@ -116,7 +116,7 @@ namespace Assets.Script.Client.Alpha3
                     }
                 }
                 _candidateListBox.Add<ServantCard>(
-                    t => t.SetServantCandidate(ServantRoleType.Employee, _targetItemRole, i, _targetIndex));
+                    t => t.SetServantCandidate(ServantRoleType.Employee, _targetItemRole, i, _targetIndex, null));
             }
         }
 

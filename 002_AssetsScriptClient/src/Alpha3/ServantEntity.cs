@@ -556,7 +556,7 @@ namespace Assets.Script.Client.Alpha3
         {
             if (_role._convert)
             {
-                ActiveServant = CharacterManager.Me.ServantCenter.FindByRole(ServantRoleType.Converter,
+                ActiveServant = CharacterManager.Me.ServantCenter.FindByRole(ServantRoleType.Leader,
                     _resource.ToString().ToLower(), _index);
             }
             else if (_role._product)
@@ -569,11 +569,11 @@ namespace Assets.Script.Client.Alpha3
             }
             else if (_role._research)
             {
-                ActiveServant = CharacterManager.Me.ServantCenter.FindByRole(ServantRoleType.Research, "rp", _index);
+                ActiveServant = CharacterManager.Me.ServantCenter.FindByRole(ServantRoleType.Employee, "rp", _index);
             }
             else if (_role._resource)
             {
-                ActiveServant = CharacterManager.Me.ServantCenter.FindByRole(ServantRoleType.Resource,
+                ActiveServant = CharacterManager.Me.ServantCenter.FindByRole(ServantRoleType.ResourceItem,
                     _resource.ToString().ToLower(), _index);
             }
 
