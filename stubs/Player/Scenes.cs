@@ -39,6 +39,7 @@ namespace Player
             Home(canvas, windows);
             Research(hud, windows);
             Workshop(canvas, hud, windows);
+            Servants(canvas, windows);
             Chat(canvas, hud, windows);
             Notice(canvas, windows);
             Pause(canvas, hud, windows);
