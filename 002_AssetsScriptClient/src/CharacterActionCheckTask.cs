@@ -17,19 +17,18 @@ namespace Assets.Script.Client
         }
 
         /// <summary>
-        /// Only the first call creates and schedules the instance; later calls just move its next
-        /// run time and keep the first reporter.
+        /// Only the first call creates the instance; later calls keep the first reporter, move its
+        /// next run time and schedule it again after a sign-in cleared the tasks.
         /// </summary>
         public static void StartNew(System.DateTime time, IReporter reporter)
         {
             if (_instance == null)
             {
                 _instance = new CharacterActionCheckTask(reporter);
-
-                ScheduledTaskManager.Add(_instance);
             }
 
             _instance.Time = time;
+            ScheduledTaskManager.Add(_instance);
         }
 
         public override bool Tick()

@@ -309,7 +309,7 @@ namespace Assets.Script.Client
         /// <returns></returns>
         public static MessageBoxPanel ShowYesNoCancel(string str, Action onYes = null, Action onNo = null, Action onCancel = null)
         {
-            var messageBoxPanel = Show(str, onYes, onCancel, onNo);
+            var messageBoxPanel = Show(str, onYes, onNo, onCancel);
             messageBoxPanel._1okButton.gameObject.SetActive(false);
             messageBoxPanel._2cancelButton.gameObject.SetActive(false);
             messageBoxPanel._2noButton.gameObject.SetActive(false);

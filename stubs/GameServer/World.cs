@@ -131,7 +131,7 @@ namespace GameServer
                 DefenseQuestDataRecords = _me.DefenseQuests.ToArray(),
                 DeliveryQuestDataRecords = _me.DeliveryQuests.ToArray(),
                 GuildDataRecords = Guilds.Where(t => t.InstanceId == _me.Record.GuildInstanceId).ToArray(),
-                GuildRequestDataRecords = new GuildRequestDataRecord[0],
+                GuildRequestDataRecords = Requests(_me),
                 ItemDataRecords = _me.Items.ToArray(),
                 ItemPriceDataRecords = _me.ItemPrices.ToArray(),
                 RecipeDataRecords = _me.Recipes.ToArray(),
@@ -248,6 +248,7 @@ namespace GameServer
     {
         public List<DefenseQuestDataRecord> DefenseQuests = new List<DefenseQuestDataRecord>();
         public List<DeliveryQuestDataRecord> DeliveryQuests = new List<DeliveryQuestDataRecord>();
+        public List<GuildRequestDataRecord> GuildRequests = new List<GuildRequestDataRecord>();
         public List<ItemPriceDataRecord> ItemPrices = new List<ItemPriceDataRecord>();
         public List<ItemDataRecord> Items = new List<ItemDataRecord>();
         [XmlIgnore]
