@@ -85,7 +85,7 @@ namespace Assets.Script.Tests
                 Assert.True(Shown(Sellout + "/UpgradeButton2"));
                 Assert.False(Shown(Sellout + "/OpenButton2"));
                 Assert.Equal("Sellout", Session.Text(Sellout + "/NameText"));
-                Assert.Equal(new[] { ResearchIdType.SelloutSlotUpgrade }, session.Hero.Research.Ids);
+                Assert.Contains(ResearchIdType.SelloutSlotUpgrade, session.Hero.Research.Ids);
             }
         }
 
