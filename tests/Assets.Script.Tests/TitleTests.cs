@@ -88,12 +88,13 @@ namespace Assets.Script.Tests
                 SignIn("FacebookLogin");
                 Assert.Equal("Sign in with Facebook", Session.Text(Account + "/Text"));
                 var token = Configuration.Token;
+                var users = session.Server.World.Users.Count;
 
                 // A Facebook account signs in through Facebook again, as the same user.
                 Session.Call(Account + " FacebookSettingButton.OnClick");
                 WaitForSignIn();
                 Assert.Equal(token, Configuration.Token);
-                Assert.Equal(2, session.Server.World.Users.Count);
+                Assert.Equal(users, session.Server.World.Users.Count);
             }
         }
 
