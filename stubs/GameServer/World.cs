@@ -125,6 +125,7 @@ namespace GameServer
 
         ReplyPacket OnMyGameData(MyGameData p)
         {
+            PlaceQuests();
             return new MyGameDataReply
             {
                 CharacterDataRecord = _me.Record,

@@ -49,6 +49,7 @@ namespace Player
                 m._winPanel = Build.Child<WinPanel>(canvas, "WinPanel", active: false);
             });
             Build.Add<BgmPlayer>(mainLoop.gameObject);
+            Quests(canvas, hud, mainLoop);
             Build.Child<PacketManagerChecker>(null, "PacketManagerChecker");
             Build.Child<LocaleStringConverter>(null, "LocaleStringConverter");
         }
