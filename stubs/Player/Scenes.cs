@@ -52,6 +52,7 @@ namespace Player
                 m._winPanel = Build.Child<WinPanel>(canvas, "WinPanel", p => Build.Child<Text>(p.transform, "Text").text = "$win", active: false);
             });
             Build.Add<BgmPlayer>(mainLoop.gameObject);
+            Quests(canvas, hud, mainLoop);
             Build.Child<PacketManagerChecker>(null, "PacketManagerChecker");
             Build.Child<LocaleStringConverter>(null, "LocaleStringConverter");
         }
