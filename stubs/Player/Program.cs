@@ -263,7 +263,8 @@ namespace Player
                 throw new InvalidOperationException("usage: call PATH Component.Method [ARG]");
             var go = Find(parts[0]);
             var names = parts[1].Split('.', 2);
-            var component = go.GetComponentsInChildren<Component>(true)
+            // A control wired straight to an object's SetActive names GameObject.
+            var component = names[0] == nameof(GameObject) ? go : (object)go.GetComponentsInChildren<Component>(true)
                                 .FirstOrDefault(c => c.gameObject == go && c.GetType().Name == names[0]) ??
                             throw new InvalidOperationException($"no {names[0]} on {parts[0]}");
             var arg = parts.Length > 2 ? parts[2] : null;
@@ -277,7 +278,11 @@ namespace Player
         static object Convert(string arg, Type type, GameObject target)
         {
             if (typeof(BaseEventData).IsAssignableFrom(type))
-                return new PointerEventData { pointerDrag = target, pointerEnter = EngineHost.Find(arg), dragging = true };
+            {
+                // ARG is the path under the pointer, or the x distance moved since the last event.
+                float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out var x);
+                return new PointerEventData { pointerDrag = target, pointerEnter = EngineHost.Find(arg), dragging = true, delta = new Vector2(x, 0) };
+            }
             if (type.IsEnum)
                 return Enum.Parse(type, arg, true);
             return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);

@@ -45,6 +45,7 @@ namespace Player
             Chat(canvas, hud, windows);
             Notice(canvas, windows);
             Pause(canvas, hud, windows);
+            ShopAndHelp(canvas, windows);
             var mainLoop = Build.Child<MainLoop>(null, "MainLoop", m =>
             {
                 m._windows = windows.ToArray();
