@@ -47,9 +47,8 @@ namespace Player
             Build.Child<DefenseQuestDamageUpdater>(hud, "DefenseDamage");
             Build.Add<DefenseQuestPointSlider>(Build.Child<DefenseQuestPointUpdater>(hud, "DefensePoint").gameObject);
 
-            // The shop window is the shop's part of the scene; here a placeholder.
             Build.Child<ResurrectionButton>(mainLoop._losePanel.transform, "ResurrectionButton",
-                b => b._shopWindow = Build.Object(canvas, "ShopWindow", active: false));
+                b => b._shopWindow = mainLoop._windows.First(t => t.GetComponent<ShopWindow>() != null));
         }
 
         /// <summary>

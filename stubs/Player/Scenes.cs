@@ -44,6 +44,7 @@ namespace Player
             Notice(canvas, windows);
             Pause(canvas, hud, windows);
             Guild(canvas, hud, windows);
+            ShopAndHelp(canvas, windows);
             var mainLoop = Build.Child<MainLoop>(null, "MainLoop", m =>
             {
                 m._windows = windows.ToArray();
