@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Assets.Script.Client;
 using Assets.Script.DataType;
@@ -32,7 +33,8 @@ namespace Assets.Script.Tests
         [Fact]
         public void DefenseQuestExpiredRunsItsTimeOutAndDoneEndsIt()
         {
-            using (var session = Seeded(h => h.DefenseQuests.Add(new DefenseQuestDataRecord { InstanceId = 5, DoneTime = DateTime.UtcNow.AddHours(1), DurationSeconds = 60, MaxPoint = 10 })))
+            // In place of the world's own quest.
+            using (var session = Seeded(h => h.DefenseQuests = new List<DefenseQuestDataRecord> { new DefenseQuestDataRecord { InstanceId = 5, DoneTime = DateTime.UtcNow.AddHours(1), DurationSeconds = 60, MaxPoint = 10 } }))
             {
                 session.Me.AdminCommand.DefenseQuestExpired = true;
                 Session.Until(() => session.Me.DefenseQuestCenter.Active.Record.DoneTime <= DateTime.UtcNow);
@@ -72,7 +74,7 @@ namespace Assets.Script.Tests
         [Fact]
         public void RepairDoneNeedsTheObjectsUnlessBypassedAndPaysItsRewards()
         {
-            var repair = new RepairDataRecord { InstanceId = 77, ObjectKey = "plank", ObjectLevel = 1, ObjectQuantity = 2, RewardPoint = 10, Exp = 5 };
+            var repair = new RepairDataRecord { InstanceId = 77, ObjectKey = "plank", ObjectLevel = 1, ObjectQuantity = 9, RewardPoint = 10, Exp = 5 };
             using (var session = Seeded(h => h.Repairs.Add(repair)))
             {
                 session.Me.AdminCommand.AddRepairDone(77);

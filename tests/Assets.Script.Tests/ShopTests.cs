@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Assets.Script.Client;
@@ -40,8 +41,9 @@ namespace Assets.Script.Tests
             using (var session = new Session())
             {
                 Session.Call("Canvas/ChatWindow ChatWindow.OnInputEnd hello all");
-                Session.Until(() => EngineHost.Find("Canvas/ChatWindow/ListBox/ContentRoot/MessageEntry(Clone)") != null);
-                Assert.Equal("hello all", Session.Text("Canvas/ChatWindow/ListBox/ContentRoot/MessageEntry(Clone)/MessageText"));
+                Session.Until(() => Session.Text("Canvas/Hud/ChatLine/MessageEntry/MessageText") == "hello all");
+                Assert.Contains(EngineHost.GetChildren(EngineHost.Find("Canvas/ChatWindow/ListBox/ContentRoot")),
+                    t => t.GetComponent<MessageEntry>()._messageText.text == "hello all");
                 Assert.Equal("<Alice>", Session.Text("Canvas/Hud/ChatLine/MessageEntry/NameText"));
 
                 Session.Call("Canvas/ChatWindow ChatWindow.OnInputEnd ");
@@ -63,7 +65,8 @@ namespace Assets.Script.Tests
         [Fact]
         public void OpeningTheShopPlaysShopMusicUntilItCloses()
         {
-            using (new Session())
+            // Without a defence quest, whose combat music would come first.
+            using (new Session(seed: world => Guest(world).DefenseQuests.Clear()))
             {
                 OpenShop("cash.pile", "Gold pouch");
                 Session.Until(() => Playing("Market3"));
@@ -204,7 +207,7 @@ namespace Assets.Script.Tests
         public void MusicFollowsTheDefenceQuestAndTheShop()
         {
             var quest = new DefenseQuestDataRecord { InstanceId = 5, DoneTime = DateTime.UtcNow.AddHours(1), DurationSeconds = 60, MaxPoint = 10, Stage = 1 };
-            using (new Session(seed: world => Guest(world).DefenseQuests.Add(quest)))
+            using (new Session(seed: world => Guest(world).DefenseQuests = new List<DefenseQuestDataRecord> { quest }))
             {
                 Session.Until(() => Playing("Main"));
                 OpenShop("cash.pile", "Gold pouch");
