@@ -51,7 +51,6 @@ namespace Assets.Script.DataType
         Coal,
         CommonWood,
         ConsumerCard,
-        EmployeeCandidate,
         EnergyResourceCard,
         Engineering,
         Fiber,
@@ -67,7 +66,6 @@ namespace Assets.Script.DataType
         ReservoirCard,
         Sample,
         Seed,
-        Servant,
         Smithery,
         Stone,
         Sulfur,
@@ -203,15 +201,12 @@ namespace Assets.Script.DataType
     {
         Belly,
         Collecting,
-        Converter,
         Employee,
         Leader,
         Manufacturer,
         Mouth,
         Neck,
         PartItem,
-        Research,
-        Resource,
         ResourceItem,
         Transferring
     }
