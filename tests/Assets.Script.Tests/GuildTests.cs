@@ -108,7 +108,7 @@ namespace Assets.Script.Tests
                 Session.Until(() => list.All.Count() == 10);
                 Assert.Equal("Knights", Session.Text(Candidate + "[0]/NameText"));
                 Session.Call(N + "/ListBox Wired.Run");
-                Session.Until(() => list.All.Count() == 13);
+                Session.Until(() => list.All.Count() == 14);
 
                 Session.Type(N + "/KeywordInputField", "knig");
                 Session.Call(N + " NoGuildTab.OnSearchClick");
@@ -156,7 +156,7 @@ namespace Assets.Script.Tests
                 // The server refuses it as well.
                 Session.Call(N + "/RegistrationConfirm/OkButton GuildRegistrationConfirmButton.OnOk");
                 EngineHost.Run(1);
-                Assert.Single(session.Server.World.Guilds);
+                Assert.DoesNotContain(session.Server.World.Guilds, t => t.GuildName == "Alpha");
                 Assert.True(Shown(N));
             }
         }

@@ -109,7 +109,7 @@ namespace Assets.Script.Tests
                 Assert.Equal("Alive", Session.Text(Entry + "[0]/UsedRoot/StatusText"));
                 Assert.True(EngineHost.Find(Entry + "[2]/EmptyRoot").activeSelf);
                 Assert.False(EngineHost.Find(Entry + "[2]/UsedRoot").activeSelf);
-                Assert.Equal(new[] { "Alice", "", "" }, Names());
+                Assert.Equal(new[] { "Alice", "Dave", "" }, Names());
             }
         }
 
@@ -119,7 +119,7 @@ namespace Assets.Script.Tests
             using (var session = new Session(0))
             {
                 SignIn();
-                Session.Call(Entry + "[1] GameSlotEntry.OnCreateClick");
+                Session.Call(Entry + "[2] GameSlotEntry.OnCreateClick");
                 Assert.False(Session.Find<Button>(Create).interactable);
                 // Sent anyway, an empty name is refused by the server.
                 Session.Call(Create + " CharacterCreateButton.OnClick");
@@ -130,7 +130,7 @@ namespace Assets.Script.Tests
                 Session.Call(Create + " CharacterCreateButton.OnClick");
                 Session.Until(() => GameStateHelper.Ready);
                 Assert.Equal("Bob", session.Me.Record.Name);
-                Assert.Equal(new[] { "Alice", "Bob" }, session.Server.World.Users[0].Heroes.Select(t => t.Record.Name));
+                Assert.Equal(new[] { "Alice", "Dave", "Bob" }, session.Server.World.Users[0].Heroes.Select(t => t.Record.Name));
             }
         }
 
@@ -168,8 +168,8 @@ namespace Assets.Script.Tests
                 Assert.Equal("Delete Alice#1001?" + Environment.NewLine + "This cannot be undone.",
                     Session.Find<MessageBoxPanel>("Canvas/MessageBoxPanel(Clone)")._contentText.text);
                 Session.Call("Canvas/MessageBoxPanel(Clone) MessageBoxPanel.OnClickFirst");
-                Session.Until(() => Names().SequenceEqual(new[] { "", "", "" }));
-                Assert.Empty(session.Server.World.Users[0].Heroes);
+                Session.Until(() => Names().SequenceEqual(new[] { "Dave", "", "" }));
+                Assert.Equal(new[] { "Dave" }, session.Server.World.Users[0].Heroes.Select(t => t.Record.Name));
             }
         }
 
