@@ -37,13 +37,12 @@ namespace Player
             Build.Child<ResearchTimeUpdater>(research, "Time");
             var talentEntry = EngineHost.CreatePrefab(() => Build.Child<TalentEntry>(null, "TalentEntry", e =>
             {
-                // Opening costs research points, upgrading gold, on either button.
+                // Opening costs research points, upgrading gold, on either button; only the second
+                // button's price is set by the code, so each pair is one button.
                 AssetButtonUpdater Button(string name, ItemRoleType role) =>
                     Build.Child<AssetButtonUpdater>(e.transform, name, b => b._assetType = role);
-                e._openButton = Button("OpenButton", ItemRoleType.ResearchPoint);
-                e._openButton2 = Button("OpenButton2", ItemRoleType.ResearchPoint);
-                e._upgradeButton = Button("UpgradeButton", ItemRoleType.Gold);
-                e._upgradeButton2 = Button("UpgradeButton2", ItemRoleType.Gold);
+                e._openButton = e._openButton2 = Button("OpenButton2", ItemRoleType.ResearchPoint);
+                e._upgradeButton = e._upgradeButton2 = Button("UpgradeButton2", ItemRoleType.Gold);
             }).gameObject);
             Build.Add<TalentListUpdater>(List(research, "TalentList", talentEntry).gameObject, u => u._listBox = u.GetComponent<ListBox2>());
 
