@@ -26,7 +26,7 @@ namespace Assets.Script.Client
         /// <summary>
         /// Every concrete packet type, so one document can carry any mix of them.
         /// </summary>
-        public static readonly XmlSerializer Serializer = new XmlSerializer(typeof(Packet[]),
+        static readonly XmlSerializer Serializer = new XmlSerializer(typeof(Packet[]),
             typeof(Packet).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(Packet)) && !t.IsAbstract).ToArray());
 
         /// <summary>
