@@ -33,7 +33,7 @@ namespace Assets.Script.Client
       PacketManager.Send(new MyUserData());
     }
 
-    private static void GameStateHelper_OnMyCharacterDataReceived()
+    internal static void GameStateHelper_OnMyCharacterDataReceived()
     {
       GameStateHelper.OnMyCharacterDataReceived -= GameStateHelper_OnMyCharacterDataReceived;
 

@@ -51,22 +51,7 @@ namespace GameServer
         /// Takes the quantity of the key from its stacks at the level or higher, in order; false, and
         /// nothing taken, when short.
         /// </summary>
-        bool Deliver(string key, int level, long quantity)
-        {
-            if (_me.Items.Where(t => t.Key == key && t.Level >= level).Sum(t => t.Quantity) < quantity)
-                return false;
-            for (var i = 0; i < _me.Items.Count && quantity > 0; i++)
-            {
-                var item = _me.Items[i];
-                if (item.Key != key || item.Level < level)
-                    continue;
-                var taken = Math.Min(quantity, item.Quantity);
-                item.Quantity -= taken;
-                quantity -= taken;
-                _me.Items[i] = item;
-            }
-            return true;
-        }
+        bool Deliver(string key, int level, long quantity) => Spend(t => t.Key == key && t.Level >= level, quantity);
 
         ReplyPacket OnDeliveryQuestChange(DeliveryQuestChange p)
         {

@@ -193,14 +193,19 @@ namespace GameServer
         /// <summary>
         /// Takes the quantity from the stacks of the role, in order; false, and nothing taken, when short.
         /// </summary>
-        bool Pay(ItemRoleType role, long quantity)
+        bool Pay(ItemRoleType role, long quantity) => Spend(t => t.Roles.Contains(role), quantity);
+
+        /// <summary>
+        /// Takes the quantity from the matching stacks, in order; false, and nothing taken, when short.
+        /// </summary>
+        bool Spend(Func<ItemDataRecord, bool> match, long quantity)
         {
-            if (!Has(role, quantity))
+            if (_me.Items.Where(match).Sum(t => t.Quantity) < quantity)
                 return false;
             for (var i = 0; i < _me.Items.Count && quantity > 0; i++)
             {
                 var item = _me.Items[i];
-                if (!item.Roles.Contains(role))
+                if (!match(item))
                     continue;
                 var taken = Math.Min(quantity, item.Quantity);
                 item.Quantity -= taken;

@@ -52,19 +52,8 @@ namespace Assets.Script.Client.Title
 
         void GameStateHelper_OnMyCharacterDataReceived()
         {
-            // As LoginBypass: no earlier session's state mixes with the new game data.
-            DefenseQuestManager.Clear();
-            DeliveryQuestManager.Clear();
-            GuildManager.Clear();
-            GuildRequestManager.Clear();
-            ItemManager.Clear();
-            ItemPriceManager.Clear();
-            RecipeManager.Clear();
-            RepairManager.Clear();
-            ScheduledTaskManager.Clear();
-            ServantManager.Clear();
-
-            PacketManager.Send(new MyGameData());
+            // As on the main scene's way in: the managers are cleared, then the game data asked for.
+            LoginBypass.GameStateHelper_OnMyCharacterDataReceived();
         }
 
         void GameStateHelper_OnMyGameDataReceived()
