@@ -11,7 +11,7 @@ namespace GameServer
         // Both buttons of a slot or talent cost the same; the request's Role only tells them apart.
         ReplyPacket OnSlotOpen(SlotOpen p)
         {
-            if (_me.Research.Ids.Contains(p.Id))
+            if (p.Id == ResearchIdType.None || _me.Research.Ids.Contains(p.Id))
                 return null;
             var paid = IsTalent(p.Id)
                 ? Pay(ItemRoleType.ResearchPoint, _me.Stage.TalentPriceAsRPoint)
@@ -59,15 +59,18 @@ namespace GameServer
 
         /// <summary>
         /// The slot a servant-slot id opens, as the lock windows number them from 2: a research slot
-        /// by its place, any other by the number its name ends with (Slot 2, Slot_L2 3, SlotUpgradeLv2 3).
+        /// by its place, a wood or iron slot by the number its name ends with (SlotAuto2 2, SlotIron2 2), any
+        /// other by that number plus one (Slot 2, Slot_L2 3, SlotUpgradeLv2 3).
         /// </summary>
         static int SlotNumber(ResearchIdType id)
         {
             var place = Array.IndexOf(RPointSlots, id);
             if (place >= 0)
                 return place + 1;
-            var digits = new string(id.ToString().Reverse().TakeWhile(char.IsAsciiDigit).Reverse().ToArray());
-            return (digits.Length > 0 ? int.Parse(digits) : 1) + 1;
+            var name = id.ToString();
+            var digits = new string(name.Reverse().TakeWhile(char.IsAsciiDigit).Reverse().ToArray());
+            var number = digits.Length > 0 ? int.Parse(digits) : 1;
+            return name.EndsWith("SlotAuto" + digits) || name.EndsWith("SlotIron" + digits) ? number : number + 1;
         }
     }
 }

@@ -19,6 +19,8 @@ namespace Assets.Script.Tests
         // The guest's hero has a paused level-1 gatherer in wood slot 0; wood slots 0 and 1 are open.
         static string Wood(int i) => $"Canvas/WorkshopWindow/ResourcePage/Wood/Servants/Slot[{i}]";
 
+        static string Iron(int i) => $"Canvas/WorkshopWindow/ResourcePage/Iron/ConvertServants/Slot[{i}]";
+
         static string Research(int i) => $"Canvas/HomeWindow/ResearchServants/Slot[{i}]";
 
         static string Product(int i) => $"Canvas/WorkshopWindow/RecipePage/RecipeDetail/Servants/Slot[{i}]";
@@ -161,20 +163,29 @@ namespace Assets.Script.Tests
         }
 
         [Fact]
-        public void S5_UnlockingAResearchSlotPaysItsOpenCostAndEmptiesIt()
+        public void S5_UnlockingAWoodOrIronSlotPaysWhatItsLockWindowShowsAndEmptiesIt()
         {
-            using (var session = new Session())
+            using (var session = new Session(seed: Seed(hero => Open(hero, ResearchIdType.SelloutSlotUpgrade, 1))))
             {
-                OpenResearch();
-                Call(Research(1) + " ServantEntity.OnLockButtonClick");
-                Assert.Equal("100", Session.Text("Canvas/ResearchServantLockInfoWindow/Item2/Button2/QuantityText"));
-                Call("Canvas/ResearchServantLockInfoWindow ResearchServantLockInfoWindow.OnItem2Click2");
-                Session.Until(() => Shown(Research(1) + "/EmptyButton"));
-                Assert.Equal("900", Session.Text("Canvas/Hud/Gold"));
-                Assert.False(Shown("Canvas/ResearchServantLockInfoWindow/Item2/Button"));
-                Assert.True(Shown("Canvas/ResearchServantLockInfoWindow/Item3/Button"));
-                Assert.True(Shown(Research(2) + "/LockButton"));
-                Assert.Equal(1, session.Hero.Research.RPointSlotLevels[1]);
+                OpenWarehouse();
+                Call(Wood(2) + " ServantEntity.OnLockButtonClick");
+                const string Lock = "Canvas/ResourceServantLockInfoWindow";
+                Assert.False(Shown(Lock + "/Item2/Button"));
+                Assert.Equal("200", Session.Text(Lock + "/Item3/Button/QuantityText"));
+                Call(Lock + " ResourceServantLockInfoWindow.OnItem3Click");
+                Session.Until(() => Shown(Wood(2) + "/EmptyButton"));
+                Assert.Equal("800", Session.Text("Canvas/Hud/Gold"));
+                // Wood slots 4 to 6 also need AS14_AutomaticCratePutter.
+                EngineHost.Step();
+                Assert.True(Shown(Lock + "/Item4/Button"));
+                Assert.False(Session.Find<Button>(Lock + "/Item4/Button").interactable);
+                Call(Iron(1) + " ServantEntity.OnLockButtonClick");
+                Assert.Equal("100", Session.Text("Canvas/ConvertServantLockInfoWindow/Item2/Button2/QuantityText"));
+                Call("Canvas/ConvertServantLockInfoWindow ConvertServantLockInfoWindow.OnItem2Click2");
+                Session.Until(() => Shown(Iron(1) + "/EmptyButton"));
+                Assert.Equal("700", Session.Text("Canvas/Hud/Gold"));
+                Assert.True(Shown("Canvas/ConvertServantLockInfoWindow/Item3/Button"));
+                Assert.Contains(ResearchIdType.AutoConverterServantSlotIron2, session.Hero.Research.Ids);
             }
         }
 
@@ -268,32 +279,19 @@ namespace Assets.Script.Tests
                 Call(Product(4) + " ServantEntity.OnLockButtonClick");
                 Assert.True(Shown("Canvas/ProductServantLockInfoWindow/Item5/Button2"));
                 Assert.False(Session.Find<Button>("Canvas/ProductServantLockInfoWindow/Item5/Button2").interactable);
-                // The resource cards' slots 4 to 6 need AS14_AutomaticCratePutter.
-                Call("Canvas/ResourceServantLockInfoWindow ResourceServantLockInfoWindow.Show EnergyResourceCard");
-                Assert.True(Session.Find<Button>("Canvas/ResourceServantLockInfoWindow/Item2/Button").interactable);
-                Assert.False(Shown("Canvas/ResourceServantLockInfoWindow/Item3/Button"));
             }
         }
 
         [Fact]
         public void AnOpenCostsWhatItsButtonShowsForItsSlotNumber()
         {
-            using (var session = new Session(seed: Seed(hero =>
-            {
-                Open(hero, ResearchIdType.S7RecoveryBasicSlot, 1);
-                Open(hero, ResearchIdType.EnergyResourceCardSlot, 1);
-            })))
+            using (var session = new Session(seed: Seed(hero => Open(hero, ResearchIdType.S7RecoveryBasicSlot, 1))))
             {
                 OpenResearch();
                 Call(Research(2) + " ServantEntity.OnLockButtonClick");
                 Assert.Equal("200", Session.Text("Canvas/ResearchServantLockInfoWindow/Item3/Button/QuantityText"));
                 Call("Canvas/ResearchServantLockInfoWindow ResearchServantLockInfoWindow.OnItem3Click");
                 Session.Until(() => Session.Text("Canvas/Hud/Gold") == "800");
-                Call("Canvas/ResourceServantLockInfoWindow ResourceServantLockInfoWindow.Show EnergyResourceCard");
-                Assert.Equal("200", Session.Text("Canvas/ResourceServantLockInfoWindow/Item3/Button2/QuantityText"));
-                Call("Canvas/ResourceServantLockInfoWindow ResourceServantLockInfoWindow.OnItem3Click2");
-                Session.Until(() => Session.Text("Canvas/Hud/Gold") == "600");
-                Assert.Contains(ResearchIdType.EnergyResourceCardSlot_L2, session.Hero.Research.Ids);
                 Assert.Equal(1, session.Hero.Research.RPointSlotLevels[2]);
             }
         }

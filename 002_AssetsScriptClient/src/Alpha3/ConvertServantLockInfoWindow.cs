@@ -121,6 +121,10 @@ namespace Assets.Script.Client.Alpha3
                     _requiredResearch2    = ResearchIdType.BarkPlateSlotUpgrade;
                     _requiredResearch3    = ResearchIdType.BarkPlateSlotUpgradeLv2;
                     break;
+                case ItemRoleType.Iron:
+                    _requiredResearch2    = ResearchIdType.AutoConverterServantSlotIron2;
+                    _requiredResearch3    = ResearchIdType.AutoConverterServantSlotIron3;
+                    break;
             }
 
             // Refreshes at once rather than waiting for the next research update.

@@ -240,6 +240,13 @@ namespace Assets.Script.Client.Alpha3
                     _requiredResearch5 = ResearchIdType.TrapResourceCardSlot_L4;
                     _requiredResearch6 = ResearchIdType.TrapResourceCardSlot_L5;
                     break;
+                case ItemRoleType.Wood:
+                    _requiredResearch2 = ResearchIdType.WoodServantSlotAuto2;
+                    _requiredResearch3 = ResearchIdType.WoodServantSlotAuto3;
+                    _requiredResearch4 = ResearchIdType.WoodServantSlotAuto4;
+                    _requiredResearch5 = ResearchIdType.WoodServantSlotAuto5;
+                    _requiredResearch6 = ResearchIdType.WoodServantSlotAuto6;
+                    break;
             }
 
             // Refreshes at once so the window does not show stale slot states for a frame.
