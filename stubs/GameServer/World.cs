@@ -109,6 +109,7 @@ namespace GameServer
                 return null;
 
             _me.Record.Online = true;
+            _me.PlayingSince = DateTime.UtcNow;
             return new CharacterChoiceReply { CharacterDataRecord = _me.Record };
         }
 
@@ -168,6 +169,7 @@ namespace GameServer
         ReplyPacket OnPlayEnd(PlayEnd p)
         {
             _me.Record.Online = false;
+            _me.Record.PlayTimeSeconds += (long)(DateTime.UtcNow - _me.PlayingSince).TotalSeconds;
             _user.Playing = null;
             return new PlayEndReply { CharacterDataRecord = _me.Record };
         }
@@ -259,6 +261,8 @@ namespace GameServer
         public List<ItemDataRecord> Items = new List<ItemDataRecord>();
         [XmlIgnore]
         public int MessagesSeen;
+        [XmlIgnore]
+        public DateTime PlayingSince;
         public CharacterDataRecord Record;
         public List<RecipeLevelDataRecord> RecipeLevels = new List<RecipeLevelDataRecord>();
         public List<RecipeDataRecord> Recipes = new List<RecipeDataRecord>();

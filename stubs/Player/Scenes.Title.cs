@@ -16,6 +16,7 @@ namespace Player
             var canvas = Build.Child<Canvas>(null, "Canvas").transform;
             var signIn = Build.Child<FadeOut>(canvas, "SignIn");
             Build.Add<FacebookLogin>(Build.Child<Button>(signIn.transform, "FacebookLogin").gameObject);
+            Build.Add<GoogleLogin>(Build.Child<Button>(signIn.transform, "GoogleLogin").gameObject);
             Build.Add<FacebookSettingButton>(Build.Child<Button>(signIn.transform, "FacebookSettingButton").gameObject);
             var logo = Build.Child<FadeOut>(canvas, "Logo", f => f._next = signIn.gameObject);
             Build.Child<FxSoundToggle>(canvas, "FxSoundToggle");

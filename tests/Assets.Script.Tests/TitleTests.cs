@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Xml.Serialization;
 using Assets.Script.Client;
 using Assets.Script.Client.Title;
 using Assets.Script.DataType;
@@ -69,9 +71,7 @@ namespace Assets.Script.Tests
         {
             using (var session = new Session(0))
             {
-                Session.Until(() => EngineHost.Find("Canvas/SignIn").activeSelf);
-                LoginManager.LoginViaGoogle();
-                WaitForSignIn();
+                SignIn("GoogleLogin");
                 Assert.Equal(PlatformType.Google, Configuration.Platform);
                 Assert.StartsWith("gpg-", Configuration.Token);
                 Assert.Equal(PlatformType.Google, session.Server.World.Users.Last().Platform);
@@ -143,10 +143,14 @@ namespace Assets.Script.Tests
                 Session.Call(Entry + "[0] GameSlotEntry.OnStartClick");
                 Session.Until(() => GameStateHelper.Ready);
                 Assert.Equal("Alice#1001", Session.Text("Canvas/Hud/CharacterName"));
+                EngineHost.Run(1.5f);
 
                 Session.Call("Canvas/Hud/MainButton MainButton.OnClick");
                 Session.Until(() => EngineHost.Find(Entry + "[0]") != null);
                 Assert.False(session.Hero.Record.Online);
+                // The slot counts the time played.
+                Assert.InRange(session.Hero.Record.PlayTimeSeconds, 1, 9);
+                Assert.Equal($"Played 0d{Environment.NewLine}00:00:0{session.Hero.Record.PlayTimeSeconds}", Session.Text(Entry + "[0]/UsedRoot/CreateTimeText"));
 
                 // The second play keeps its watchdog: a behaviour nothing runs is synced away.
                 session.Hero.Record.CurrentBehavior = CharacterBehaviorType.Gather;
@@ -155,6 +159,20 @@ namespace Assets.Script.Tests
                 Session.Until(() => GameStateHelper.Ready);
                 Assert.Equal(CharacterBehaviorType.Gather, session.Me.Record.CurrentBehavior);
                 Session.Until(() => session.Me.Record.CurrentBehavior != CharacterBehaviorType.Gather, 15);
+            }
+        }
+
+        [Fact]
+        public void X3_TheSoundSettingChangedOnTheTitleIsSavedOnQuit()
+        {
+            using (new Session(0))
+            {
+                Session.Call("Canvas/FxSoundToggle FxSoundToggle.OnValueChanged false");
+                EngineHost.Quit();
+                Configuration.FxSound = true;
+                using (var reader = new StreamReader(Path.Combine(Application.persistentDataPath, "Configuration.xml")))
+                    Assert.Contains(((Configuration.Saved)new XmlSerializer(typeof(Configuration.Saved)).Deserialize(reader)).Booleans,
+                        t => t.Key == "FxSound" && t.Value == "False");
             }
         }
 

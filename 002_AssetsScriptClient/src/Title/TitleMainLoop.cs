@@ -62,6 +62,11 @@ namespace Assets.Script.Client.Title
             SceneManager.LoadScene(1);
         }
 
+        void OnApplicationQuit()
+        {
+            Configuration.Save();
+        }
+
         void OnDestroy()
         {
             GameStateHelper.OnLogin -= GameStateHelper_OnLogin;
