@@ -7,7 +7,18 @@ namespace Assets.Script.Client
     /// </summary>
     public static class GameStateHelper
     {
+        static bool _defeated;
         static bool _won;
+
+        static GameStateHelper()
+        {
+            // Whatever reply turns my character dead while playing is the defeat.
+            CharacterManager.OnRecordChanged += (character, mine) =>
+            {
+                if (mine && Ready && !character.Record.Alive)
+                    Defeat();
+            };
+        }
 
         public static event Action OnDefeat;
         public static event Action OnLogin;
@@ -45,7 +56,17 @@ namespace Assets.Script.Client
 
         public static void CloseShopWindow() => OnShopWindowClosed?.Invoke();
 
-        public static void Defeat() => OnDefeat?.Invoke();
+        /// <summary>
+        /// Told once until the character is resurrected.
+        /// </summary>
+        public static void Defeat()
+        {
+            if (_defeated)
+                return;
+
+            _defeated = true;
+            OnDefeat?.Invoke();
+        }
 
         public static void Login() => OnLogin?.Invoke();
 
@@ -58,8 +79,12 @@ namespace Assets.Script.Client
         public static void PlayBegin()
         {
             _won = false;
+            _defeated = false;
             Ready = true;
             OnPlayNormal?.Invoke();
+            // A character chosen dead begins defeated.
+            if (!CharacterManager.Me.Record.Alive)
+                Defeat();
         }
 
         public static void PlayEnd()
@@ -96,7 +121,11 @@ namespace Assets.Script.Client
 
         public static void ReceiveMyUserData() => OnMyUserDataReceived?.Invoke();
 
-        public static void ReceiveResurrection() => OnResurrected?.Invoke();
+        public static void ReceiveResurrection()
+        {
+            _defeated = false;
+            OnResurrected?.Invoke();
+        }
 
         internal static void Resume() => OnResume?.Invoke();
 

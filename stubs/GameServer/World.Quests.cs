@@ -55,9 +55,9 @@ namespace GameServer
 
         ReplyPacket OnDeliveryQuestChange(DeliveryQuestChange p)
         {
-            // The offers still open and not fulfilled are the ones re-rolled.
+            // The offers still open, fulfilled or not, are the ones re-rolled: the client counts both.
             var now = DateTime.UtcNow;
-            var offers = _me.DeliveryQuests.Where(t => !t.Clear && now < t.ExpireTime.AddMilliseconds(-t.CooldownMilliseconds)).ToArray();
+            var offers = _me.DeliveryQuests.Where(t => now < t.ExpireTime.AddMilliseconds(-t.CooldownMilliseconds)).ToArray();
             if (offers.Length == 0 || !Pay(ItemRoleType.Gold, GameData.DeliveryChangeCostAsGold))
                 return null;
             return new DeliveryQuestChangeReply { CharacterInstanceId = _me.Record.InstanceId, DeliveryQuestDataRecords = Replace(offers), ItemDataRecords = _me.Items.ToArray() };

@@ -62,9 +62,9 @@ namespace Assets.Script.Tests
         }
 
         [Fact]
-        public void D2_ARerollPaysAndReplacesTheOpenOffers()
+        public void D2_ARerollPaysAndReplacesTheOpenOffersDeliveredOrNot()
         {
-            using (var session = new Session())
+            using (var session = new Session(seed: Seed(hero => hero.DeliveryQuests[0] = hero.DeliveryQuests[0] with { Clear = true })))
             {
                 OpenDeliveries();
                 var before = session.Me.DeliveryQuestCenter.All.Select(t => t.Record.InstanceId).ToArray();
@@ -168,12 +168,26 @@ namespace Assets.Script.Tests
         }
 
         [Fact]
+        public void L2_ALethalFightEndToldByTheSyncLosesThePlayToo()
+        {
+            using (var session = new Session(seed: Fight(50, 10)))
+            {
+                Session.Find<DurabilityGaugeUpdater>("Canvas/Hud/Durability").enabled = false;
+                Session.Until(() => EngineHost.Find("Canvas/LosePanel").activeSelf, 15);
+                Assert.False(session.Me.Record.Alive);
+            }
+        }
+
+        [Fact]
         public void L3_ResurrectionPaysCashAndRestoresTheStage()
         {
             using (var session = new Session(seed: Seed(hero => hero.Record.Alive = false)))
             {
+                // Chosen dead, play begins on the lose panel.
+                Assert.True(EngineHost.Find("Canvas/LosePanel").activeSelf);
+                Session.Until(() => Session.Text("Canvas/LosePanel/ResurrectionButton/QuantityText") == "10");
                 Session.Call("Canvas/LosePanel/ResurrectionButton ResurrectionButton.OnClick");
-                Session.Until(() => session.Me.Record.Alive);
+                Session.Until(() => session.Me.Record.Alive && !EngineHost.Find("Canvas/LosePanel").activeSelf);
                 Assert.True(session.Me.ItemCenter.HasCash(10) && !session.Me.ItemCenter.HasCash(11));
                 Assert.Equal(100, session.Me.StageCenter.Active.Durability);
             }
