@@ -16,17 +16,16 @@ namespace GameServer
 
         ReplyPacket OnAdminDefenseQuest(AdminDefenseQuest p)
         {
-            // Done ends the running quest; Expired only runs its time out.
+            // Done ends the running quest as its own end does; Expired only runs its time out.
             if (!Edit(_me.DefenseQuests, t => !t.Complete, (ref DefenseQuestDataRecord t) =>
                 {
-                    t.Complete |= p.Done;
                     if (p.Expired)
                         t.DoneTime = DateTime.UtcNow;
                 }))
                 return null;
-            var quests = _me.DefenseQuests.ToArray();
-            _me.DefenseQuests.RemoveAll(t => t.Complete);
-            return new AdminDefenseQuestReply { CharacterDataRecord = _me.Record, DefenseQuestDataRecords = quests, RecipeDataRecords = new RecipeDataRecord[0], ServantDataRecords = _me.Servants.ToArray(), StageDataRecord = _me.Stage };
+            var quests = p.Done ? FinishDefenseQuest() : _me.DefenseQuests.ToArray();
+            var recipes = p.Done ? _me.Recipes.ToArray() : new RecipeDataRecord[0];
+            return new AdminDefenseQuestReply { CharacterDataRecord = _me.Record, DefenseQuestDataRecords = quests, RecipeDataRecords = recipes, ServantDataRecords = _me.Servants.ToArray(), StageDataRecord = _me.Stage };
         }
 
         ReplyPacket OnAdminItem(AdminItem p)
@@ -108,6 +107,7 @@ namespace GameServer
         ReplyPacket OnAdminTimeMachine(AdminTimeMachine p)
         {
             _me.TimeMachine.TimeMachinePoint += p.Point;
+            _me.Record.Win |= _me.TimeMachine.TimeMachinePoint >= _me.TimeMachine.MaxTimeMachinePoint;
             return new AdminTimeMachineReply { CharacterDataRecord = _me.Record, DefenseQuestDataRecords = _me.DefenseQuests.ToArray(), TimeMachineDataRecord = _me.TimeMachine };
         }
     }

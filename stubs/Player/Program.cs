@@ -34,11 +34,12 @@ namespace Player
 
             var port = FreePort();
             var log = Path.Combine(EngineHost.DataPath, "GameServer.log");
-            using var server = StartServer(port, log);
+            using var listening = new ManualResetEventSlim();
+            using var server = StartServer(port, log, listening);
             try
             {
                 Environment.SetEnvironmentVariable("GAME_SERVER_HOST", $"http://127.0.0.1:{port}");
-                if (!WaitForServer(server, port))
+                if (!WaitForServer(server, listening))
                 {
                     Console.Error.WriteLine("The game server did not start; see " + log);
                     return 1;
@@ -66,9 +67,9 @@ namespace Player
         }
 
         /// <summary>
-        /// The server's output goes to a log file, apart from ours.
+        /// The server's output goes to a log file, apart from ours; its "Listening on" line sets listening.
         /// </summary>
-        static Process StartServer(int port, string log)
+        static Process StartServer(int port, string log, ManualResetEventSlim listening)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(log));
             // Shared, so that a second player running at the same time does not fail on it.
@@ -87,9 +88,12 @@ namespace Player
             var process = new Process { StartInfo = info };
             DataReceivedEventHandler write = (s, e) =>
             {
-                if (e.Data != null)
-                    lock (writer)
-                        writer.WriteLine(e.Data);
+                if (e.Data == null)
+                    return;
+                if (e.Data.StartsWith("Listening on", StringComparison.Ordinal))
+                    listening.Set();
+                lock (writer)
+                    writer.WriteLine(e.Data);
             };
             process.OutputDataReceived += write;
             process.ErrorDataReceived += write;
@@ -99,22 +103,18 @@ namespace Player
             return process;
         }
 
-        static bool WaitForServer(Process server, int port)
+        /// <summary>
+        /// Waits for the server's own word: a probe connecting while it still starts can crash it.
+        /// </summary>
+        static bool WaitForServer(Process server, ManualResetEventSlim listening)
         {
             var clock = Stopwatch.StartNew();
             while (!server.HasExited && clock.Elapsed.TotalSeconds < 30)
             {
-                try
-                {
-                    using (new TcpClient("127.0.0.1", port))
-                        return true;
-                }
-                catch (SocketException)
-                {
-                    Thread.Sleep(100);
-                }
+                if (listening.Wait(100))
+                    return true;
             }
-            return false;
+            return listening.IsSet;
         }
 
         /// <summary>

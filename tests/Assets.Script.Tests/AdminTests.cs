@@ -31,7 +31,7 @@ namespace Assets.Script.Tests
         }
 
         [Fact]
-        public void DefenseQuestExpiredRunsItsTimeOutAndDoneEndsIt()
+        public void DefenseQuestExpiredRunsItsTimeOutAndDoneEndsItForTheNext()
         {
             // In place of the world's own quest.
             using (var session = Seeded(h => h.DefenseQuests = new List<DefenseQuestDataRecord> { new DefenseQuestDataRecord { InstanceId = 5, DoneTime = DateTime.UtcNow.AddHours(1), DurationSeconds = 60, MaxPoint = 10 } }))
@@ -39,8 +39,10 @@ namespace Assets.Script.Tests
                 session.Me.AdminCommand.DefenseQuestExpired = true;
                 Session.Until(() => session.Me.DefenseQuestCenter.Active.Record.DoneTime <= DateTime.UtcNow);
                 session.Me.AdminCommand.DefenseQuestDone = true;
-                Session.Until(() => session.Me.DefenseQuestCenter.Active == null);
-                Assert.Empty(session.Hero.DefenseQuests);
+                Session.Until(() => session.Me.DefenseQuestCenter.Active?.Record.Stage == 1);
+                Assert.NotEqual(5, session.Hero.DefenseQuests.Single().InstanceId);
+                EngineHost.Run(1.5f);
+                Assert.Empty(EngineHost.Exceptions);
             }
         }
 
@@ -124,6 +126,7 @@ namespace Assets.Script.Tests
                 session.Me.AdminCommand.TimeMachinePoint = 100;
                 Session.Until(() => Shown("Canvas/WinPanel"));
                 Assert.Equal(100, session.Me.TimeMachineCenter.Active.Record.TimeMachinePoint);
+                Assert.True(session.Hero.Record.Win);
             }
         }
     }

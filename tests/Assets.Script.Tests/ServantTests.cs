@@ -279,6 +279,17 @@ namespace Assets.Script.Tests
                 Call(Product(4) + " ServantEntity.OnLockButtonClick");
                 Assert.True(Shown("Canvas/ProductServantLockInfoWindow/Item5/Button2"));
                 Assert.False(Session.Find<Button>("Canvas/ProductServantLockInfoWindow/Item5/Button2").interactable);
+                // 補助枠拡張２ is opened from the talent list.
+                OpenResearch();
+                Call("Canvas/HomeWindow/ResearchPage/TalentList/Content/TalentEntry(Clone)[3] TalentEntry.OnOpenButton2Click");
+                Session.Until(() => Session.Text("Canvas/Hud/ResearchPoint") == "30");
+                OpenPlank();
+                Call(Product(4) + " ServantEntity.OnLockButtonClick");
+                Assert.Equal("400", Session.Text("Canvas/ProductServantLockInfoWindow/Item5/Button2/QuantityText"));
+                Assert.True(Session.Find<Button>("Canvas/ProductServantLockInfoWindow/Item5/Button2").interactable);
+                Call("Canvas/ProductServantLockInfoWindow ProductServantLockInfoWindow.OnItem5Click2");
+                Session.Until(() => Shown(Product(4) + "/EmptyButton"));
+                Assert.Equal("600", Session.Text("Canvas/Hud/Gold"));
             }
         }
 

@@ -160,7 +160,7 @@ namespace Assets.Script.Tests
             {
                 OpenDetail(Plank);
                 Session.Call(Detail + "/Forge ItemForge.OnClick");
-                Session.Until(() => Session.Text("Canvas/CharacterActionObject/ProgressText").StartsWith("Forging"));
+                Session.Until(() => Session.Text("Canvas/CharacterActionObject/ProgressText").StartsWith("Forging Plank ("));
                 Session.Until(() => Session.Text(Detail + "/ProductQuantity") == "4");
                 Assert.Equal("1 / 10", Session.Text(Detail + "/Exp"));
                 Assert.Equal("4", Session.Text(Entry(Plank) + "/QuantityValueText"));
@@ -216,7 +216,7 @@ namespace Assets.Script.Tests
                 Session.Call("Canvas/Hud/WarehouseButton WarehouseButton.OnClick");
                 Session.Call(Resources + "/Wood/Gather GatherButton.OnClick");
                 Session.Until(() => Session.Text(Resources + "/Wood/Quantity") == "21");
-                Assert.StartsWith("Gathering", Session.Text("Canvas/CharacterActionObject/ProgressText"));
+                Assert.StartsWith("Gathering Wood (", Session.Text("Canvas/CharacterActionObject/ProgressText"));
             }
         }
 
