@@ -114,7 +114,7 @@ namespace Player
                 if (listening.Wait(100))
                     return true;
             }
-            return listening.IsSet;
+            return false;
         }
 
         /// <summary>
