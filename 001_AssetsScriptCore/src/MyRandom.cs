@@ -76,7 +76,7 @@ namespace Assets.Script.Core
             }
             if (entries.Count() == count)
             {
-                return entries;
+                return Shuffle(entries);
             }
             // Sorting on random keys shuffles; Take keeps the first count.
             return entries.OrderBy(t => RandomSource.Next()).Take(count);

@@ -61,25 +61,29 @@ namespace Assets.Script.Client
 
         yield return www.SendWebRequest();
 
-        // Only network errors fall back to en-US; an HTTP error response is not checked here and
-        // its body goes on to the parser.
-        if (www.isNetworkError)
+        // A network error or an HTTP error, such as a language the server does not have, falls
+        // back to en-US.
+        if (www.isNetworkError || www.isHttpError)
         {
+          www.Dispose();
           www = UnityWebRequest.Get(string.Format("{0}/Locale/en-US.xml", UrlBuilder.Host));
 
           yield return www.SendWebRequest();
 
-          if (www.isNetworkError)
+          if (www.isNetworkError || www.isHttpError)
           {
             Log.Error(www.error);
+            www.Dispose();
             _table = new LocaleStringTable(Code, new LocaleString[] { });
             Log.WriteLine(string.Format("LANGUAGE NOT SUPPORTED ERROR : {0}", Code));
+            if (OnInitialized != null) OnInitialized();
 
             yield break;
           }
         }
 
         contents = www.downloadHandler.data;
+        www.Dispose();
 
         // The en-US fallback is also written under Code's file name, so it is served as Code's
         // table for the next 7 days.
@@ -104,7 +108,7 @@ namespace Assets.Script.Client
         Log.WriteLine(string.Format("LANGUAGE FAIL : {0}, {1}", Code, e));
       }
 
-      // Also raised after a parse failure, but not on the early exit when both downloads fail.
+      // Also raised after a parse failure, as on the early exit when both downloads fail.
       if (OnInitialized != null) OnInitialized();
     }
   }

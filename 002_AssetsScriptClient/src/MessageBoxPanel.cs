@@ -149,7 +149,7 @@ namespace Assets.Script.Client
         {
             // The slot order here decides which callback each button and Escape run. When changing
             // this, check the order against the first/second/third assignments below.
-            var messageBoxPanel = Show(str, onRetry, onAbort, onIgnore);
+            var messageBoxPanel = Show(str, onAbort, onRetry, onIgnore);
             messageBoxPanel._1okButton.gameObject.SetActive(false);
             messageBoxPanel._2cancelButton.gameObject.SetActive(false);
             messageBoxPanel._2noButton.gameObject.SetActive(false);
@@ -276,7 +276,7 @@ namespace Assets.Script.Client
         /// <returns></returns>
         public static MessageBoxPanel ShowYesNo(string str, Action onYes = null, Action onNo = null)
         {
-            var messageBoxPanel = Show(str, onYes, null, onNo);
+            var messageBoxPanel = Show(str, onYes, onNo, null);
             messageBoxPanel._1okButton.gameObject.SetActive(false);
             messageBoxPanel._2cancelButton.gameObject.SetActive(false);
             messageBoxPanel._2noButton.gameObject.SetActive(true);

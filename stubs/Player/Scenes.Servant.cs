@@ -100,8 +100,7 @@ namespace Player
         });
 
         /// <summary>
-        /// Both upgrade fields hold one button: the code sets only the second one's cost, and the
-        /// server charges the two alike.
+        /// The two upgrade buttons show the one cost that the server charges for either.
         /// </summary>
         static void SlotWindow<T>(Transform canvas, List<GameObject> windows, GameObject card) where T : Component
         {
@@ -111,9 +110,8 @@ namespace Player
                 scroll.content = Build.Object(scroll.transform, "Content").GetComponent<RectTransform>();
                 Set(w, "_candidateListBox", Build.Add<ListBox2>(scroll.gameObject, l => l._entryPrefab = card));
                 Set(w, "_activeServantCard", Card(w.transform, "ActiveServantCard"));
-                var upgrade = Build.Child<AssetButtonUpdater>(w.transform, "SlotUpgradeButton", a => a._assetType = ItemRoleType.ResearchPoint);
-                Set(w, "_slotUpgradeButton", upgrade);
-                Set(w, "_slotUpgradeButton2", upgrade);
+                Set(w, "_slotUpgradeButton", Build.Child<AssetButtonUpdater>(w.transform, "SlotUpgradeButton", a => a._assetType = ItemRoleType.ResearchPoint));
+                Set(w, "_slotUpgradeButton2", Build.Child<AssetButtonUpdater>(w.transform, "SlotUpgradeButton2", a => a._assetType = ItemRoleType.ResearchPoint));
             }, active: false).gameObject);
         }
 

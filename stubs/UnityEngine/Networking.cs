@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient Http = new HttpClient();
 
@@ -27,12 +27,21 @@ namespace UnityEngine.Networking
 
         public bool isNetworkError { get; private set; }
 
+        public bool isHttpError { get; private set; }
+
         public string error { get; private set; }
 
         public bool isDone => _operation != null && _operation.isDone;
 
         public static UnityWebRequest Get(string uri) =>
             new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerBuffer() };
+
+        /// <summary>
+        /// Nothing native to release: the response is disposed once read.
+        /// </summary>
+        public void Dispose()
+        {
+        }
 
         public void SetRequestHeader(string name, string value) =>
             _headers.Add(new KeyValuePair<string, string>(name, value));
@@ -65,7 +74,8 @@ namespace UnityEngine.Networking
                         if (downloadHandler != null)
                             downloadHandler._data = body;
                         // An HTTP error status is not a network error, as in Unity.
-                        if (!response.IsSuccessStatusCode)
+                        isHttpError = !response.IsSuccessStatusCode;
+                        if (isHttpError)
                             error = string.Format("HTTP/1.1 {0} {1}", (int)response.StatusCode, response.ReasonPhrase);
                     }
                 }

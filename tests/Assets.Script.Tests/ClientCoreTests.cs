@@ -122,6 +122,16 @@ namespace Assets.Script.Tests
         }
 
         [Fact]
+        public void SyncsForACharacterNotLoadedAreLeftAlone()
+        {
+            var me = NewCharacter();
+            PacketHandler.Create(new ServantSyncerReply { Result = "0", CharacterInstanceId = 99, ServantDataRecords = new[] { new ServantDataRecord { InstanceId = 1 } } }, Log.Instance).Do();
+            PacketHandler.Create(new DeliveryQuestSyncerReply { Result = "0", CharacterInstanceId = 99, DeliveryQuestDataRecords = new[] { new DeliveryQuestDataRecord { InstanceId = 1 } } }, Log.Instance).Do();
+            Assert.Empty(me.ServantCenter.All);
+            Assert.Empty(me.DeliveryQuestCenter.All);
+        }
+
+        [Fact]
         public void ForgingReplyIsAppliedToTheManagersAndTheActionGoesOn()
         {
             var me = NewCharacter();

@@ -52,7 +52,10 @@ namespace Assets.Script.Tests
             Assert.Equal("only", MyRandom.Select(new[] { "only" }));
             Assert.Equal("w", MyRandom.Select(new[] { new KeyValuePair<string, float>("w", 1f) }));
             Assert.Empty(MyRandom.Select(new[] { 1, 2 }, 0));
-            Assert.Equal(new[] { 1, 2 }, MyRandom.Select(new[] { 1, 2 }, 2));
+            // Taking every entry still shuffles them.
+            var all = MyRandom.Select(Enumerable.Range(0, 20), 20).ToArray();
+            Assert.Equal(Enumerable.Range(0, 20), all.OrderBy(t => t));
+            Assert.NotEqual(Enumerable.Range(0, 20), all);
             Assert.Equal(new[] { 5, 5, 5 }, MyRandom.SelectInDuplicate(new[] { 5 }, 3));
             Assert.Throws<ArgumentNullException>(() => MyRandom.Shuffle<int>(null).ToArray());
         }

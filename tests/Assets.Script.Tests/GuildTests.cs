@@ -214,6 +214,10 @@ namespace Assets.Script.Tests
                 var entry = M + "/CharacterSelectorPanel/ListBox/ContentRoot/CharacterSelectorEntry(Clone)";
                 Session.Until(() => Shown(entry));
                 Assert.Equal("Carol#1003", Session.Text(entry + "/NameText"));
+                // Scrolled to the end, the next page is empty and the match stays listed.
+                Session.Find<CharacterSelectorPanel>(M + "/CharacterSelectorPanel").OnScrollValueChanged(new Vector2(0, 1));
+                EngineHost.Run(1);
+                Assert.True(Shown(entry));
                 Session.Call(entry + " CharacterSelectorEntry.OnClick");
                 Assert.Equal("Carol#1003 님을 길드로 초대했습니다.", Session.Text(Box + "/ContentText"));
                 Session.Until(() => Shown(Managed + "/CancelInviteButton"));
@@ -393,15 +397,25 @@ namespace Assets.Script.Tests
         }
 
         [Fact]
-        public void G15_OtherNoticesAreAcknowledgedTogether()
+        public void G15_OtherNoticesAreAcknowledgedTogetherAndToldOnce()
         {
-            using (new Session(seed: w => Alice(w).GuildRequests.RemoveAll(t => t.Request == GuildRequestType.Invitation)))
+            var cancels = new[] { "The guild Wolves withdrew its invitation.", "Carol#1003 no longer asks to join Alpha." };
+            int[] Told() => cancels.Select(c => MessageManager.All.Count(t => t.Record.Message == c)).ToArray();
+            var before = Told();
+            using (new Session(seed: w =>
+            {
+                Alice(w).GuildRequests.RemoveAll(t => t.Request == GuildRequestType.Invitation);
+                CarolAsks(w);
+                Request(Alice(w), GuildRequestType.SignUpCancel, 1003, 1500);
+            }))
             {
                 Session.Until(() => Shown(Notice + "/Root"));
-                Assert.Contains(MessageManager.All, t => t.Record.Message == "The guild Wolves withdrew its invitation.");
+                // Carol's withdrawn sign-up is gone, and the click is one more update.
                 Session.Call(Notice + " GuildRequestNotice.OnClick");
-                Assert.Equal("The guild Wolves withdrew its invitation.", Session.Text(Box + "/ContentText"));
+                Assert.Equal(string.Join(Environment.NewLine, cancels), Session.Text(Box + "/ContentText"));
                 Assert.False(Shown(Notice + "/Root"));
+                EngineHost.Step();
+                Assert.Equal(before.Select(t => t + 1), Told());
             }
         }
 

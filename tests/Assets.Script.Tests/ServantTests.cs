@@ -116,6 +116,20 @@ namespace Assets.Script.Tests
         }
 
         [Fact]
+        public void S2_TheSlotWindowShownForAnotherSlotHiresIntoThatOne()
+        {
+            using (var session = new Session(seed: Seed(hero => Open(hero, ResearchIdType.WoodServantSlotAuto3, 1))))
+            {
+                OpenWarehouse();
+                Call(Wood(1) + " ServantEntity.OnEmptyButtonClick");
+                Call(Wood(2) + " ServantEntity.OnEmptyButtonClick");
+                Call(Candidate("ResourceServantSlotInfoWindow") + " ServantCard.OnHireButtonClick");
+                Session.Until(() => Shown(Wood(2) + "/Working"));
+                Assert.Contains(session.Hero.Servants, t => t.SlotNumber == 2);
+            }
+        }
+
+        [Fact]
         public void S2_TooLittleGoldLeavesHiringOff()
         {
             using (new Session(seed: Seed(hero => SetItem(hero, "gold", 99))))
@@ -155,8 +169,8 @@ namespace Assets.Script.Tests
                 Call($"{Wood(0)} ServantEntity.OnDragEnd {Wood(1)}");
                 Session.Until(() => session.Hero.Servants.Single(t => t.InstanceId == 1500).SlotNumber == 1);
                 Assert.Equal(0, session.Hero.Servants.Single(t => t.InstanceId == 1501).SlotNumber);
-                Session.Until(() => Shown(Wood(0) + "/Working"));
-                Assert.Equal(1501, session.Me.ServantCenter.FindByRole(ServantRoleType.ResourceItem, "wood", 0).Record.InstanceId);
+                Session.Until(() => session.Me.ServantCenter.FindByRole(ServantRoleType.ResourceItem, "wood", 0)?.Record.InstanceId == 1501);
+                Assert.True(Shown(Wood(0) + "/Working"));
                 Assert.True(Shown(Wood(1) + "/Working"));
                 Assert.Null(EngineHost.Find("Canvas/ImitationForDragging"));
             }
@@ -290,6 +304,23 @@ namespace Assets.Script.Tests
                 Call("Canvas/ProductServantLockInfoWindow ProductServantLockInfoWindow.OnItem5Click2");
                 Session.Until(() => Shown(Product(4) + "/EmptyButton"));
                 Assert.Equal("600", Session.Text("Canvas/Hud/Gold"));
+            }
+        }
+
+        [Fact]
+        public void AFirstSlotNotYetOpenedShowsItsLock()
+        {
+            using (new Session(seed: Seed(hero =>
+            {
+                hero.Servants.Clear();
+                hero.Research.Ids = new[] { ResearchIdType.B20Recovery };
+                hero.Research.Levels = new[] { 1 };
+            })))
+            {
+                OpenWarehouse();
+                Assert.True(Shown(Wood(0) + "/LockButton"));
+                Assert.True(Shown(Iron(0) + "/LockButton"));
+                Assert.Empty(EngineHost.Exceptions);
             }
         }
 

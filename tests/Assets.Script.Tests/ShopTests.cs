@@ -218,6 +218,21 @@ namespace Assets.Script.Tests
         }
 
         [Fact]
+        public void EachButtonOfABoxRunsItsOwnAnswer()
+        {
+            using (new Session(0))
+            {
+                var said = "";
+                MessageBoxPanel.ShowAbortRetryIgnore("?", () => said += "abort", () => said += "retry");
+                Session.Call("Canvas/MessageBoxPanel(Clone) MessageBoxPanel.OnClickFirst");
+                EngineHost.Step();
+                MessageBoxPanel.ShowYesNo("?", null, () => said += ",no");
+                Session.Call("Canvas/MessageBoxPanel(Clone) MessageBoxPanel.OnClickSecond");
+                Assert.Equal("abort,no", said);
+            }
+        }
+
+        [Fact]
         public void EscapeClosesTheTopWindowThenAsksToQuit()
         {
             using (new Session())

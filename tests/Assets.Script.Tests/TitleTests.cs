@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Serialization;
 using Assets.Script.Client;
+using Assets.Script.Core;
 using Assets.Script.Client.Title;
 using Assets.Script.DataType;
 using Assets.Script.Packets;
@@ -200,6 +202,42 @@ namespace Assets.Script.Tests
                 Assert.True(EngineHost.Find("Canvas/NewIconImage").activeSelf);
                 Session.Call("Canvas/NewIconImage NewIconImage.Hide");
                 Assert.False(EngineHost.Find("Canvas/NewIconImage").activeSelf);
+            }
+        }
+
+        /// <summary>
+        /// The device's language, as its settings file would give it.
+        /// </summary>
+        static void SetLanguage(string code) =>
+            ((PropertyBag)typeof(Configuration).GetProperty("Values", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Add("LanguageCode", code);
+
+        [Fact]
+        public void ALanguageTheServerLacksFallsBackToEnglish()
+        {
+            SetLanguage("ko-KR");
+            try
+            {
+                using (new Session(0))
+                {
+                    Session.Until(() => EngineHost.Find("Canvas/SignIn").activeSelf);
+                    Assert.Equal("Free", LocaleStringManager.Table["$c_costfree"]);
+                }
+            }
+            finally
+            {
+                SetLanguage("en-US");
+            }
+        }
+
+        [Fact]
+        public void AnOutdatedClientIsSentToItsStorePage()
+        {
+            using (new Session(0))
+            {
+                PacketHandler.Create(new LoginReply { Result = "-2" }, Log.Instance).DoWhenFailed();
+                Session.Call("Canvas/MessageBoxPanel(Clone) MessageBoxPanel.OnClickFirst");
+                Assert.True(EngineHost.QuitRequested);
+                Assert.Equal("market://details?id=local.player", EngineHost.OpenedUrl);
             }
         }
     }

@@ -197,6 +197,11 @@ namespace Assets.Script.Client.Alpha3 {
         }
         
         private void PlayShop() {
+            // Cancels the repeating main music and any pending combat switch, and stops combat
+            // music, so only the shop track plays.
+            this.CancelInvoke();
+            AudioManager.Stop("AudioSource/Combat");
+            AudioManager.Stop("AudioSource/CombatSfx");
             AudioManager.Stop("AudioSource/Main");
             AudioManager.Stop("AudioSource/MarketAmbient");
             AudioManager.PlayMusic("AudioSource/Market3");

@@ -133,6 +133,9 @@ namespace Assets.Script.Client.Alpha3
         {
             GameStateHelper.OnPlayEnd     -= GameStateHelper_OnPlayEnd;
             GameStateHelper.OnPlayNormal  -= GameStateHelper_OnPlayNormal;
+            // Destroyed during play, the action's handlers are detached as play end would.
+            if (GameStateHelper.Ready)
+                GameStateHelper_OnPlayEnd();
         }
 
         protected override void OnUpdate()

@@ -46,8 +46,9 @@ namespace Assets.Script.Client.Alpha3
 
         protected override void OnUpdate()
         {
-            // An empty result closes the panel with a message instead of showing an empty list.
-            if (!CharacterManager.SearchResult.Any())
+            // An empty first page closes the panel with a message instead of showing an empty list;
+            // an empty later page leaves the rows already listed.
+            if (!CharacterManager.SearchResult.Any() && !_listBox.All.Any())
             {
                 MessageBoxPanel.ShowOkOnly("해당 이름을 가진 캐릭터를 찾을 수 없습니다.", null);
                 gameObject.SetActive(false);

@@ -68,6 +68,7 @@ namespace Assets.Script.Client.Alpha3
             // level both buttons hide.
             if (level < GameDataManager.Record.MaxSlotUpgradeLevel)
             {
+                _slotUpgradeButton.Quantity =    GameDataManager.Record.ServantSlotUpgradeCostsAsRPoint[level - 1];
                 _slotUpgradeButton.gameObject.SetActive(true);
                 _slotUpgradeButton2.Quantity=    GameDataManager.Record.ServantSlotUpgradeCostsAsRPoint[level - 1];
                 _slotUpgradeButton2.gameObject.SetActive(true);
@@ -124,6 +125,8 @@ namespace Assets.Script.Client.Alpha3
             _targetIndex       = index;
             _targetItemRole    = itemRole;
             _targetResearchId  = researchId;
+            // A new target is drawn afresh, even with the same servant and level as the last one.
+            _activeLevel       = 0;
             gameObject.SetActive(true);
             // Refreshes at once after the target is set, since OnUpdate reads all three fields.
             OnUpdate();

@@ -51,7 +51,10 @@ namespace Assets.Script.Client.Alpha3
         {
             var defenseQuest    = CharacterManager.Me.DefenseQuestCenter.Active;
             if (defenseQuest == null)
+            {
+                CancelJump();
                 return;
+            }
 
             if (defenseQuest.Record.Start)
             {

@@ -75,6 +75,8 @@ namespace Assets.Script.Client.Alpha3
                 // With no fight running, any durability lock left from a previous fight is
                 // released.
                 stageRef.ClearDurabilityLock();
+                // A start still waiting is dropped, then queued again for the quest now active.
+                CancelInvoke(nameof(StartCombat));
                 DefenseQuest quest = CharacterManager.Me.DefenseQuestCenter.Active;
                 if (quest != null && quest.Record.Start)
                 {

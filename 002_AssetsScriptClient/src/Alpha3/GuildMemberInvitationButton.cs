@@ -72,8 +72,9 @@ namespace Assets.Script.Client.Alpha3
             else
             {
                 // A blank name with no results stays silent, so reopening the panel with an empty
-                // field shows no false "nothing found" box.
-                if (!string.IsNullOrWhiteSpace(_nameInputField.text))
+                // field shows no false "nothing found" box; so does an empty later page, which the
+                // open panel answers.
+                if (!string.IsNullOrWhiteSpace(_nameInputField.text) && !_characterSelectorPanel.gameObject.activeSelf)
                 {
                     MessageBoxPanel.ShowOkOnly($"검색된 캐릭터들이 없습니다.");
                 }

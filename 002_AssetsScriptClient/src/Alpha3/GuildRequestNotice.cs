@@ -1,6 +1,7 @@
 namespace Assets.Script.Client.Alpha3 
 {
     using System;
+    using System.Collections.Generic;
     using System.Linq;
     using UnityEngine;
 
@@ -11,6 +12,9 @@ namespace Assets.Script.Client.Alpha3
     public class GuildRequestNotice : ListenerObject
     {
         public GameObject _root;
+
+        // Cancel requests stay as notices until acknowledged, so each is posted only once.
+        readonly HashSet<GuildRequest> _posted = new HashSet<GuildRequest>();
 
         void Awake()
         {
@@ -81,9 +85,9 @@ namespace Assets.Script.Client.Alpha3
         protected override void OnUpdate()
         {
             {
-                // An invitation-cancel request removes the matching invitation for the same guild
-                // and posts its message as a system message.
-                var canceller = CharacterManager.Me.GuildRequestCenter.All.FirstOrDefault(t => t.Record.Request == DataType.GuildRequestType.InvitationCancel);
+                // An invitation-cancel request not yet posted removes the matching invitation for
+                // the same guild and posts its message as a system message.
+                var canceller = CharacterManager.Me.GuildRequestCenter.All.FirstOrDefault(t => t.Record.Request == DataType.GuildRequestType.InvitationCancel && !_posted.Contains(t));
 
                 if (canceller != null)
                 {
@@ -96,13 +100,14 @@ namespace Assets.Script.Client.Alpha3
 
                     // The message is posted even when no matching invitation was found.
                     MessageManager.AddNewSystemMessage(canceller.Message);
+                    _posted.Add(canceller);
                 }
             }
 
             {
                 // A sign-up-cancel request removes the matching sign-up from the same character in
                 // the same way.
-                var canceller = CharacterManager.Me.GuildRequestCenter.All.FirstOrDefault(t => t.Record.Request == DataType.GuildRequestType.SignUpCancel);
+                var canceller = CharacterManager.Me.GuildRequestCenter.All.FirstOrDefault(t => t.Record.Request == DataType.GuildRequestType.SignUpCancel && !_posted.Contains(t));
 
                 if (canceller != null)
                 {
@@ -114,6 +119,7 @@ namespace Assets.Script.Client.Alpha3
                     }
 
                     MessageManager.AddNewSystemMessage(canceller.Message);
+                    _posted.Add(canceller);
                 }
             }
 

@@ -95,6 +95,8 @@ namespace Assets.Script.Client.Alpha3
 
 			if (level < GameDataManager.Record.MaxSlotUpgradeLevel)
 			{
+				_slotUpgradeButton.Quantity = GameDataManager.Record.ServantSlotUpgradeCostsAsRPoint[level - 1];
+
 				_slotUpgradeButton.gameObject.SetActive(true);
 
 				// Costs are indexed from level 1, so level 2 reads entry 1. This is reached only
@@ -174,6 +176,9 @@ namespace Assets.Script.Client.Alpha3
 		public void Show(int index)
 		{
 			_targetIndex = index;
+
+			// A new target is drawn afresh, even with the same servant and level as the last one.
+			_activeLevel = 0;
 
 			gameObject.SetActive(true);
 

@@ -90,6 +90,7 @@ namespace Assets.Script.Client.Alpha3
             }
             if (level < GameDataManager.Record.MaxSlotUpgradeLevel)
             {
+                _slotUpgradeButton.Quantity = GameDataManager.Record.ServantSlotUpgradeCostsAsRPoint[level - 1];
                 _slotUpgradeButton.gameObject.SetActive(true);
 
 				// Costs are indexed by level - 1, so level 1 reads the first entry; the table
@@ -144,6 +145,8 @@ namespace Assets.Script.Client.Alpha3
             _targetIndex = index;
             // Throws for an index outside 0 to 5 before the window is shown.
             _targetResearchId = GetResearchId(index);
+            // A new target is drawn afresh, even with the same servant and level as the last one.
+            _activeLevel = 0;
 
             gameObject.SetActive(true);
             OnUpdate();

@@ -86,6 +86,8 @@ namespace Assets.Script.Client.Alpha3
             ActiveRecipeListening = true;
             ServantListening = true;
             OnDraw += ServantWorkingGaugeUpdater_OnDraw;
+            // The servant outlives this gauge, so its handlers are detached on destroy.
+            OnDestroying += () => ActiveServant = null;
             _gaugeImage = GetComponent<Image>();
             _gaugeImage.fillAmount = 0;
         }

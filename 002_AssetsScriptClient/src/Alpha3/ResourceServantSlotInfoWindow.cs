@@ -86,6 +86,8 @@ namespace Assets.Script.Client.Alpha3
             // cost entry. This branch only runs when level is at least 1 and below the maximum.
             if (level < GameDataManager.Record.MaxSlotUpgradeLevel)
             {
+                _slotUpgradeButton.Quantity =
+                    GameDataManager.Record.ServantSlotUpgradeCostsAsRPoint[level - 1];
                 _slotUpgradeButton.gameObject.SetActive(true);
                 _slotUpgradeButton2.Quantity =
                     GameDataManager.Record.ServantSlotUpgradeCostsAsRPoint[level - 1];
@@ -149,6 +151,8 @@ namespace Assets.Script.Client.Alpha3
             _targetIndex = index;
             _targetItemRole = itemRole;
             _targetResearchId = researchId;
+            // A new target is drawn afresh, even with the same servant and level as the last one.
+            _activeLevel = 0;
 
             gameObject.SetActive(true);
 

@@ -268,8 +268,6 @@ namespace Assets.Script.Client.Alpha3
                     break;
             }
 
-            // Callers pass _index - 1 to check the previous slot. For slot 0 that is -1, which
-            // throws here.
             return array[index];
         }
 
@@ -437,7 +435,8 @@ namespace Assets.Script.Client.Alpha3
 
             var entity = data.pointerEnter.GetComponentInParent<ServantEntity>();
 
-            if (entity == null)
+            // A drop back onto this slot, or onto one of its own children, moves nothing.
+            if (entity == null || entity == this)
             {
                 return;
             }
@@ -468,12 +467,14 @@ namespace Assets.Script.Client.Alpha3
             _activeServant.Owner.Command.ServantExchangerObjectKey = entity._resource.ToString().ToLower();
             _activeServant.Owner.Command.ServantExchangerSlotNumber = entity._index;
 
+            var swapped = entity._activeServant;
             entity.ActiveServant = _activeServant;
             entity.Activate();
 
-            // Clearing this slot detaches its handlers and runs nothing else, so the empty group
-            // is switched on by hand.
-            ActiveServant = null;
+            // This slot takes the target's servant, if any. Clearing it detaches its handlers and
+            // runs nothing else, so drawing stops and the empty group is switched on by hand.
+            Drawing = false;
+            ActiveServant = swapped;
 
             foreach (var o in _forEmpty)
             {
@@ -482,6 +483,10 @@ namespace Assets.Script.Client.Alpha3
             foreach (var o in _forWorking)
             {
                 o.SetActive(false);
+            }
+            if (swapped != null)
+            {
+                Activate();
             }
 
             // Play sound of change the object key of a servant.
@@ -593,8 +598,9 @@ namespace Assets.Script.Client.Alpha3
                     else
                     {
                         // A locked slot shows its lock objects only when the slot before it is
-                        // open, so only the next slot to buy looks purchasable.
-                        SetLockUi(research.IsUnlock(GetConverterServantSlotIdFromIndex(_index - 1)));
+                        // open, so only the next slot to buy looks purchasable; the first slot has
+                        // none before it, which counts as open.
+                        SetLockUi(_index == 0 || research.IsUnlock(GetConverterServantSlotIdFromIndex(_index - 1)));
                     }
                 }
                 else if (_role._product)
@@ -630,7 +636,7 @@ namespace Assets.Script.Client.Alpha3
                     }
                     else
                     {
-                        SetLockUi(research.IsUnlock(GetResourceServantSlotIdFromIndex(_index - 1)));
+                        SetLockUi(_index == 0 || research.IsUnlock(GetResourceServantSlotIdFromIndex(_index - 1)));
                     }
                 }
 

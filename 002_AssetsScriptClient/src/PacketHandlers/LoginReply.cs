@@ -27,7 +27,7 @@ namespace Assets.Script.Client.PacketHandlers
                 {
                     // Quit is called before OpenURL inside the OK callback of the prompt.
                     Application.Quit();
-                    Application.OpenURL($"market://details?id={Application.identifier}/");
+                    Application.OpenURL($"market://details?id={Application.identifier}");
                 });
             }
 

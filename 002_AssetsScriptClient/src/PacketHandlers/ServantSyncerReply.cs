@@ -9,8 +9,12 @@ namespace Assets.Script.Client.PacketHandlers
     {
         public override void Do()
         {
-            // A character that is not loaded leaves this null.
+            // A character that is not loaded has nothing to sync.
             var character = CharacterManager.Find(Packet.CharacterInstanceId);
+            if (character == null)
+            {
+                return;
+            }
 
             foreach (var record in Packet.ServantDataRecords)
             {
