@@ -39,7 +39,7 @@ namespace Assets.Script.Client
     {
     }
 
-    void Core.IReporter.WriteLine(Core.LogType t, string fmt, params object[] args)
+    void Core.IReporter.WriteLine(Core.LogType level, string fmt, params object[] args)
     {
     }
 

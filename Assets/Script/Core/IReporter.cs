@@ -16,6 +16,6 @@ namespace Assets.Script.Core
     /// </summary>
     public interface IReporter
     {
-        void WriteLine(LogType t, string fmt, params object[] args);
+        void WriteLine(LogType level, string fmt, params object[] args);
     }
 }

@@ -31,10 +31,10 @@ namespace Assets.Script.Core
             Write(LogType.Warning, fmt, args);
         }
 
-        private void Write(LogType t, string fmt, object[] args)
+        private void Write(LogType level, string fmt, object[] args)
         {
             // Ready-made text with no arguments goes on as it is; formatting is the reporter's job.
-            Reporter.WriteLine(t, "[" + _name + "] " + fmt, args);
+            Reporter.WriteLine(level, "[" + _name + "] " + fmt, args);
         }
     }
 }

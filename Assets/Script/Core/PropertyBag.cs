@@ -60,9 +60,9 @@ namespace Assets.Script.Core
         /// Prefix match is culture-sensitive StartsWith; the result is lazy and reflects later
         /// changes.
         /// </summary>
-        public IEnumerable<KeyValuePair<string, bool>> GetBooleanStartsWith(string key)
+        public IEnumerable<KeyValuePair<string, bool>> GetBooleanStartsWith(string prefix)
         {
-            return _booleans.Where(t => t.Key.StartsWith(key));
+            return _booleans.Where(t => t.Key.StartsWith(prefix));
         }
         public int GetInt32(string key)
         {
@@ -72,9 +72,9 @@ namespace Assets.Script.Core
             }
             return _int32s[key];
         }
-        public IEnumerable<KeyValuePair<string, int>> GetInt32StartsWith(string key)
+        public IEnumerable<KeyValuePair<string, int>> GetInt32StartsWith(string prefix)
         {
-            return _int32s.Where(t => t.Key.StartsWith(key));
+            return _int32s.Where(t => t.Key.StartsWith(prefix));
         }
         public long GetInt64(string key)
         {
@@ -84,9 +84,9 @@ namespace Assets.Script.Core
             }
             return _int64s[key];
         }
-        public IEnumerable<KeyValuePair<string, long>> GetInt64StartsWith(string key)
+        public IEnumerable<KeyValuePair<string, long>> GetInt64StartsWith(string prefix)
         {
-            return _int64s.Where(t => t.Key.StartsWith(key));
+            return _int64s.Where(t => t.Key.StartsWith(prefix));
         }
         public float GetSingle(string key)
         {
@@ -96,9 +96,9 @@ namespace Assets.Script.Core
             }
             return _singles[key];
         }
-        public IEnumerable<KeyValuePair<string, float>> GetSingleStartsWith(string key)
+        public IEnumerable<KeyValuePair<string, float>> GetSingleStartsWith(string prefix)
         {
-            return _singles.Where(t => t.Key.StartsWith(key));
+            return _singles.Where(t => t.Key.StartsWith(prefix));
         }
         public string GetString(string key)
         {
@@ -108,9 +108,9 @@ namespace Assets.Script.Core
             }
             return _strings[key];
         }
-        public IEnumerable<KeyValuePair<string, string>> GetStringStartsWith(string key)
+        public IEnumerable<KeyValuePair<string, string>> GetStringStartsWith(string prefix)
         {
-            return _strings.Where(t => t.Key.StartsWith(key));
+            return _strings.Where(t => t.Key.StartsWith(prefix));
         }
     }
 }
