@@ -1,10 +1,8 @@
 namespace Assets.Script.Packets
 {
     using System;
-    using System.Runtime.InteropServices;
     using Assets.Script.DataType;
 
-    [StructLayout(LayoutKind.Sequential, Size = 1)]
     public struct CharacterDataRecord
     {
         public override bool Equals(object obj)

@@ -1,12 +1,7 @@
 namespace Assets.Script.Packets
 {
-    using System.Runtime.InteropServices;
     using Assets.Script.DataType;
 
-    /// <summary>
-    /// Size only sets a minimum; the property backing fields still set the real size.
-    /// </summary>
-    [StructLayout(LayoutKind.Sequential, Size = 1)]
     public struct GameDataRecord
     {
         public override bool Equals(object obj)

@@ -1,9 +1,7 @@
 namespace Assets.Script.Packets
 {
-    using System.Runtime.InteropServices;
     using Assets.Script.DataType;
 
-    [StructLayout(LayoutKind.Sequential, Size = 1)]
     public struct GuildRequestDataRecord
     {
         public override bool Equals(object obj)
