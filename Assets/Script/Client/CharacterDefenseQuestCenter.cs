@@ -28,8 +28,7 @@ namespace Assets.Script.Client
 		// Methods
 		public DefenseQuest AddNew(DefenseQuestDataRecord record)
 		{
-			DefenseQuest result = DefenseQuestManager.AddNew(_owner, record);
-			return result;
+			return DefenseQuestManager.AddNew(_owner, record);
 		}
 		public DefenseQuest FindByInstanceId(long instanceId)
 		{

@@ -29,8 +29,7 @@ namespace Assets.Script.Client
 		// Methods-ManagerRule
 		public DeliveryQuest AddNew(DeliveryQuestDataRecord record, IReporter reporter)
 		{
-			DeliveryQuest result = DeliveryQuestManager.AddNew(_owner, record, reporter);
-			return result;
+			return DeliveryQuestManager.AddNew(_owner, record, reporter);
 		}
 		public DeliveryQuest FindByInstanceId(long instanceId)
 		{

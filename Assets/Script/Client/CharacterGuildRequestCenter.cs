@@ -31,8 +31,7 @@ namespace Assets.Script.Client
 		// Methods-ManagerRule
 		public GuildRequest AddNew(GuildRequestDataRecord record)
 		{
-			GuildRequest result = GuildRequestManager.AddNew(_owner, record);
-			return result;
+			return GuildRequestManager.AddNew(_owner, record);
 		}
 		private GuildRequest FindByInstanceId(long iid)
 		{ 

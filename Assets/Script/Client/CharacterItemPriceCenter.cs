@@ -24,8 +24,7 @@ namespace Assets.Script.Client
 		// Methods-ManagerRule
 		public ItemPrice AddNew(ItemPriceDataRecord record)
 		{
-			ItemPrice result = ItemPriceManager.AddNew(_owner, record);
-			return result;
+			return ItemPriceManager.AddNew(_owner, record);
 		}
 		public ItemPrice FindByKeyLevel(string key, int level)
 		{

@@ -35,8 +35,7 @@ namespace Assets.Script.Client
 		// Methods-ManagerRule
 		public Recipe AddNew(RecipeDataRecord record)
 		{
-			Recipe result = RecipeManager.AddNew(_owner, record);
-			return result;
+			return RecipeManager.AddNew(_owner, record);
 		}
 		/// <summary>
 		/// Clears the current active recipe before setting the new one, keeping a single active

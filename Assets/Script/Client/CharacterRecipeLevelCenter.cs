@@ -25,8 +25,7 @@ namespace Assets.Script.Client
 		// Methods-ManagerRule
 		public RecipeLevel AddNew(RecipeLevelDataRecord record)
 		{
-			RecipeLevel result = RecipeLevelManager.AddNew(_owner, record);
-			return result;
+			return RecipeLevelManager.AddNew(_owner, record);
 		}
 		public RecipeLevel FindByKeyLevel(string key, int level)
 		{

@@ -25,8 +25,7 @@ namespace Assets.Script.Client
 		// Methods-ManagerRule
 		public Repair AddNew(RepairDataRecord record)
 		{
-			Repair result = RepairManager.AddNew(_owner, record);
-			return result;
+			return RepairManager.AddNew(_owner, record);
 		}
 		public Repair FindByInstanceId(long instanceId)
 		{

@@ -23,8 +23,7 @@ namespace Assets.Script.Client
 		// Methods-ManagerRule
 		public Research AddNew(ResearchDataRecord record)
 		{
-			Research result = ResearchManager.AddNew(_owner, record);
-			return result;
+			return ResearchManager.AddNew(_owner, record);
 		}
 		public Research Upsert(ResearchDataRecord record)
 		{

@@ -26,8 +26,7 @@ namespace Assets.Script.Client
 		// Methods-ManagerRule
 		public Servant AddNew(ServantDataRecord record, IReporter reporter)
 		{
-			Servant result = ServantManager.AddNew(_owner, record,reporter);
-			return result;
+			return ServantManager.AddNew(_owner, record,reporter);
 		}
 		public Servant[] FindAllHiredByRole(ServantRoleType role, string objectKey)
 		{

@@ -23,8 +23,7 @@ namespace Assets.Script.Client
 		// Methods-ManagerRule
 		public Stage AddNew(StageDataRecord record)
 		{
-			Stage result = StageManager.AddNew(_owner, record);
-			return result;
+			return StageManager.AddNew(_owner, record);
 		}
 		public Stage Upsert(StageDataRecord record)
 		{

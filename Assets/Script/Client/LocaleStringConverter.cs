@@ -23,15 +23,14 @@ namespace Assets.Script.Client
         {
             if (_texts.Count > 0)
             {
-                var texts = _texts;
                 var components = ObjectExtends.Gets<Text>(true);
                 foreach (var text in components)
                 {
-                    if (texts.ContainsKey(text.GetInstanceID()))
+                    if (_texts.ContainsKey(text.GetInstanceID()))
                     {
                         // Uses the stored key because the displayed text has already been
                         // replaced.
-                        text.text = LocaleStringManager.Table[texts[text.GetInstanceID()]];
+                        text.text = LocaleStringManager.Table[_texts[text.GetInstanceID()]];
                     }
                     else if (text.text.StartsWith("$"))
                     {

@@ -5,7 +5,6 @@ using Assets.Script.Packets;
 namespace Assets.Script.Client
 {
     using static Assets.Script.Client.MessageBoxPanel;
-    using System;
 
     /// <summary>
     /// Unity IAP listener; the server validates each receipt before the purchase is confirmed.
@@ -68,7 +67,7 @@ namespace Assets.Script.Client
                 case InitializationFailureReason.NoProductsAvailable:
                     break;
                 case InitializationFailureReason.PurchasingUnavailable:
-                    ShowOkOnly("기기 설정으로 인해 상점 구매 기능을 사용할 수 없습니다.", (Action)null);
+                    ShowOkOnly("기기 설정으로 인해 상점 구매 기능을 사용할 수 없습니다.", null);
                     break;
             }
         }
@@ -98,7 +97,7 @@ namespace Assets.Script.Client
         {
             if (!_ready)
             {
-                ShowOkOnly("현재 상점 기능을 사용할 수 없습니다.", (Action)null);
+                ShowOkOnly("현재 상점 기능을 사용할 수 없습니다.", null);
             }
             else
             {
