@@ -12,14 +12,14 @@ namespace Assets.Script.Client
     /// </summary>
     public static class AudioManager
     {
-        private static List<GameObject> _values = new List<GameObject>();
+        private static List<GameObject> _audioObjects = new List<GameObject>();
 
         public static GameObject[] FindAllByPath(string path)
         {
             // Instances are renamed with slashes replaced by underscores in Play; lookups must
             // apply the same mapping.
             var name = path.Replace("/", "_");
-            return _values.Where(t => t != null && t.name == name).ToArray();
+            return _audioObjects.Where(t => t != null && t.name == name).ToArray();
         }
 
         private static void Play(string path, bool music)
@@ -37,9 +37,9 @@ namespace Assets.Script.Client
             // Without an AudioDestroyer the instance stays in the list until Stop or StopAll,
             // which skip or remove destroyed entries.
             if (destroyer != null)
-                destroyer.OnEnd += () => _values.Remove(audioObject);
+                destroyer.OnEnd += () => _audioObjects.Remove(audioObject);
 
-            _values.Add(audioObject);
+            _audioObjects.Add(audioObject);
         }
 
         public static void PlayClickSound()
@@ -89,18 +89,18 @@ namespace Assets.Script.Client
             foreach (var e in FindAllByPath(path))
             {
                 GameObject.Destroy(e);
-                _values.Remove(e);
+                _audioObjects.Remove(e);
             }
         }
 
         public static void StopAll()
         {
             // Null checks skip objects Unity already destroyed elsewhere.
-            foreach (var t in _values)
+            foreach (var t in _audioObjects)
                 if (t != null)
                     GameObject.Destroy(t);
 
-            _values.Clear();
+            _audioObjects.Clear();
         }
     }
 }

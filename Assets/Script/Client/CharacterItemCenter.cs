@@ -41,9 +41,9 @@ namespace Assets.Script.Client
 			{
 				// If the items hold less than asked, the remainder stays unlocked without any
 				// error.
-				long quantity2 = System.Math.Min(quantity, i.Quantity);
-				i.AddLocker(owner, quantity2);
-				quantity -= quantity2;
+				long lockQuantity = System.Math.Min(quantity, i.Quantity);
+				i.AddLocker(owner, lockQuantity);
+				quantity -= lockQuantity;
 				if (quantity <= 0)
 					break;
 			}
@@ -53,17 +53,16 @@ namespace Assets.Script.Client
 			IEnumerable<Item> items = FindAllByRole(role);
 			foreach (Item i in items)
 			{
-				long quantity2 = System.Math.Min(quantity, i.Quantity);
-				i.AddLocker(owner, quantity2);
-				quantity -= quantity2;
+				long lockQuantity = System.Math.Min(quantity, i.Quantity);
+				i.AddLocker(owner, lockQuantity);
+				quantity -= lockQuantity;
 				if (quantity <= 0)
 					break;
 			}
 		}
 		public Item AddNew(ItemDataRecord record)
 		{
-			Item result = ItemManager.AddNew(_owner, record);
-			return result;
+			return ItemManager.AddNew(_owner, record);
 		}
 		public void AddRPointLocker(object owner,long quantity)
 		{

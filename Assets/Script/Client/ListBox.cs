@@ -15,7 +15,7 @@ namespace Assets.Script.Client
         public GameObject _contentRoot;
         public GameObject _entryPrefab;
         public ListingDirection _direction = ListingDirection.Up;
-        bool _first;
+        bool _movedToEnd;
         List<GameObject> _entries = new List<GameObject>();
         public float _minHeight;
 
@@ -65,7 +65,7 @@ namespace Assets.Script.Client
             _entries.Clear();
             // Resetting the flag means the next SetViewHeight after a Clear scrolls to the end
             // again.
-            _first = false;
+            _movedToEnd = false;
         }
 
         public IEnumerable<T> GetAllEntries<T>()
@@ -101,20 +101,20 @@ namespace Assets.Script.Client
         public void SetViewHeight()
         {
             SetViewHeight(_entries.Count);
-            if (!_first)
+            if (!_movedToEnd)
             {
                 MoveToEnd();
-                _first = true;
+                _movedToEnd = true;
             }
         }
 
         public void SetViewHeight(int count)
         {
             if (_entryPrefab == null) return;
-            var erect = _entryPrefab.GetComponent<RectTransform>();
+            var entryRect = _entryPrefab.GetComponent<RectTransform>();
             // Height uses the prefab's height, not each entry's height, and never drops below
             // _minHeight. With 5 entries of 30 and a minimum of 200, the height is 200.
-            var height = Mathf.Max(count*erect.rect.height, _minHeight);
+            var height = Mathf.Max(count*entryRect.rect.height, _minHeight);
             var rect = _contentRoot.GetComponent<RectTransform>();
             rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
         }

@@ -16,7 +16,6 @@ namespace Assets.Script.Client
       GameStateHelper.OnLogin += GameStateHelper_OnLogin;
       GameStateHelper.OnMyCharacterDataReceived += GameStateHelper_OnMyCharacterDataReceived;
       GameStateHelper.OnMyGameDataReceived += GameStateHelper_OnMyGameDataReceived;
-      // The handler for this event is not shown in this class.
       GameStateHelper.OnMyUserDataReceived += GameStateHelper_OnMyUserDataReceived;
 
       Configuration.Platform = PlatformType.Guest;

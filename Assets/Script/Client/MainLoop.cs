@@ -23,7 +23,7 @@ namespace Assets.Script.Client
     {
       Application.runInBackground = true;
 
-      GameStateHelper.OnPlayNormal += GameStateHelper_OnPlayBegin;
+      GameStateHelper.OnPlayNormal += GameStateHelper_OnPlayNormal;
       GameStateHelper.OnVictory += GameStateHelper_OnVictory;
 
       // FIX : Make pause panel enable-able.
@@ -61,7 +61,7 @@ namespace Assets.Script.Client
       return instance._windows.Select(t => t.GetComponent<T>()).FirstOrDefault(c => c != null);
     }
 
-    private void GameStateHelper_OnPlayBegin()
+    private void GameStateHelper_OnPlayNormal()
     {
       // Most checks start after 3 seconds, chat after 5 and guild info after 50, spreading their
       // first requests.
@@ -98,7 +98,7 @@ namespace Assets.Script.Client
 
     private void OnDestroy()
     {
-      GameStateHelper.OnPlayNormal -= GameStateHelper_OnPlayBegin;
+      GameStateHelper.OnPlayNormal -= GameStateHelper_OnPlayNormal;
       GameStateHelper.OnVictory -= GameStateHelper_OnVictory;
     }
 

@@ -42,7 +42,7 @@ namespace Assets.Script.Client
             // event, so listeners receive exactly the messages this call added.
             var messages = records.Select(r => new Message(r)).ToArray();
             _values.AddRange(messages);
-            Message_OnRecordChanged(messages);
+            RaiseOnAdded(messages);
             return messages;
         }
 
@@ -67,7 +67,7 @@ namespace Assets.Script.Client
         #region イベント
         public static event System.Action<Message[]> OnAdded;
 
-        private static void Message_OnRecordChanged(Message[] values)
+        private static void RaiseOnAdded(Message[] values)
         {
             // An empty input raises no event, so listeners never receive a zero-length array.
             if (values.Length > 0)

@@ -16,8 +16,8 @@ namespace Assets.Script.Client
         static NoticeBoxPanel _instance;
         public Image _backgroundImage;
         public Text _text;
-        Color _color1;
-        Color _color2;
+        Color _backgroundColor;
+        Color _textColor;
         bool _force;
         Queue<KeyValuePair<string, float>> _messages = new Queue<KeyValuePair<string, float>>();
         bool _playing;
@@ -38,9 +38,9 @@ namespace Assets.Script.Client
         #endregion
 
         #region 処理
-        void AddMessage(string message, float time)
+        void AddMessage(string message, float seconds)
         {
-            _messages.Enqueue(new KeyValuePair<string, float>(message, time));
+            _messages.Enqueue(new KeyValuePair<string, float>(message, seconds));
             // Only one Play coroutine runs at a time. While it runs, new messages only join the
             // queue it is already draining.
             if (!_playing)
@@ -59,8 +59,8 @@ namespace Assets.Script.Client
 
             // The starting colors from the scene are kept so each message can be reset to full
             // opacity after a fade.
-            _color1 = _backgroundImage.color;
-            _color2 = _text.color;
+            _backgroundColor = _backgroundImage.color;
+            _textColor = _text.color;
         }
 
         IEnumerator Play()
@@ -69,8 +69,8 @@ namespace Assets.Script.Client
             while (_messages.Count > 0)
             {
                 var msg = _messages.Dequeue();
-                _backgroundImage.color = _color1;
-                _text.color = _color2;
+                _backgroundImage.color = _backgroundColor;
+                _text.color = _textColor;
                 _text.text = msg.Key;
                 // The flag is cleared for each message, so a force setting only cuts short the
                 // message that is showing when it is set.
@@ -84,7 +84,7 @@ namespace Assets.Script.Client
                     continue;
 
                 var duration = 1000;
-                var tran = new Color(0, 0, 0, 0);
+                var transparent = new Color(0, 0, 0, 0);
                 var expire = TimeHelper.Now.AddMilliseconds(duration);
                 while (TimeHelper.Now < expire)
                 {
@@ -94,8 +94,8 @@ namespace Assets.Script.Client
                     // t goes from 1 down to 0 across the 1000 ms fade. For example, with 250 ms
                     // left, t is 0.25 and the alpha is a quarter of the original.
                     var t = Mathf.Max((float)(expire - TimeHelper.Now).TotalMilliseconds / duration, 0);
-                    _backgroundImage.color = Color.Lerp(tran, _color1, t);
-                    _text.color = Color.Lerp(tran, _color2, t);
+                    _backgroundImage.color = Color.Lerp(transparent, _backgroundColor, t);
+                    _text.color = Color.Lerp(transparent, _textColor, t);
                     yield return null;
                 }
             }

@@ -93,15 +93,15 @@ namespace Assets.Script.Client
                 rectTransform.position = new Vector2(rectTransform.position.x, rectTransform.position.y + 0.3f);
             }
 
-            // Alpha stays unchanged for the first second; after that, num runs from 0 to 0.5. For
-            // example, 1.25 seconds in gives num 0.25.
+            // Alpha stays unchanged for the first second; after that, fade runs from 0 to 0.5. For
+            // example, 1.25 seconds in gives fade 0.25.
             if ((TimeHelper.Now - _startTime).TotalSeconds > 1d)
             {
-                float num = Mathf.Clamp((float) (TimeHelper.Now - _startTime).TotalSeconds, 1f, 1.5f) - 1f;
-                GetComponent<Image>().color = Color.Lerp(_beginColor, _endColor, num);
+                float fade = Mathf.Clamp((float) (TimeHelper.Now - _startTime).TotalSeconds, 1f, DurationSeconds) - 1f;
+                GetComponent<Image>().color = Color.Lerp(_beginColor, _endColor, fade);
             }
 
-            if ((TimeHelper.Now - _startTime).TotalSeconds <= 1.5)
+            if ((TimeHelper.Now - _startTime).TotalSeconds <= DurationSeconds)
                 return;
 
             // Removed from the list before destruction so that the same key can be shown again.

@@ -26,13 +26,13 @@ namespace Assets.Script.Client
         public static SlidingLabel CreateNew(Vector3 pos, string text, Direction dir, Transform parent)
         {
             // The prefab is loaded on every call and nothing is cached.
-            GameObject gameObject1 = Resources.Load<GameObject>("SlidingLabel");
-            GameObject gameObject2 = Instantiate(gameObject1);
-            gameObject2.transform.SetParent(parent, false);
-            gameObject2.transform.position = pos;
-            gameObject2.GetComponent<Text>().text = text;
+            GameObject prefab = Resources.Load<GameObject>("SlidingLabel");
+            GameObject instance = Instantiate(prefab);
+            instance.transform.SetParent(parent, false);
+            instance.transform.position = pos;
+            instance.GetComponent<Text>().text = text;
 
-            SlidingLabel component = gameObject2.GetComponent<SlidingLabel>();
+            SlidingLabel component = instance.GetComponent<SlidingLabel>();
             component._direction = dir;
             return component;
         }
@@ -65,14 +65,14 @@ namespace Assets.Script.Client
 
             // After one second, the lerp factor is the elapsed time clamped to 1 to 1.5, minus 1,
             // so it only reaches 0.5.
-            if ((double) (Time.time - _startTime) > 1.0)
+            if (Time.time - _startTime > 1.0)
             {
-                float num = Mathf.Clamp(Time.time - _startTime, 1f, Duration) - 1f;
-                GetComponent<Text>().color = Color.Lerp(_beginColor, _endColor, num);
+                float fade = Mathf.Clamp(Time.time - _startTime, 1f, Duration) - 1f;
+                GetComponent<Text>().color = Color.Lerp(_beginColor, _endColor, fade);
             }
 
             // Destroyed once more than Duration seconds have passed since Start.
-            if (Time.time - _startTime <= (double) Duration)
+            if (Time.time - _startTime <= Duration)
                 return;
 
             Destroy(gameObject);

@@ -46,8 +46,8 @@ namespace Assets.Script.Client
                 int maxPoint = DefenseQuestMaxPoint;
                 // If there is no active defense quest, maxPoint is 0 and the float division gives
                 // infinity or NaN, not an exception.
-                float num = (float) _record.DefenseQuestPoint / maxPoint;
-                return $"{_record.DefenseQuestPoint:N0}/<Color=#000000>{maxPoint:N0}</Color> ({num:P0})";
+                float fillRate = (float) _record.DefenseQuestPoint / maxPoint;
+                return $"{_record.DefenseQuestPoint:N0}/<Color=#000000>{maxPoint:N0}</Color> ({fillRate:P0})";
             }
         }
 
@@ -106,11 +106,11 @@ namespace Assets.Script.Client
             }
             set
             {
-                // Compares by reference unless the record type overloads the operator; the event
-                // fires only when the value differs.
-                bool flag = value != _record;
+                // StageDataRecord is a struct whose != compares its properties; the event fires
+                // only when the value differs.
+                bool changed = value != _record;
                 _record = value;
-                if (flag)
+                if (changed)
                 {
                     if (OnRecordChanged == null)
                         return;

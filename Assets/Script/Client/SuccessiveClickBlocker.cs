@@ -20,11 +20,11 @@ namespace Assets.Script.Client
                 GetComponent<Button>().interactable = false;
                 _blocked = true;
             });
-            AssetButtonUpdater component = GetComponent<AssetButtonUpdater>();
-            if (component != null)
+            AssetButtonUpdater buttonUpdater = GetComponent<AssetButtonUpdater>();
+            if (buttonUpdater != null)
             {
                 // Makes AssetButtonUpdater keep the button blocked after the click.
-                component.OnCondition += new Func<bool>(() => !_blocked);
+                buttonUpdater.OnCondition += new Func<bool>(() => !_blocked);
             }
         }
         

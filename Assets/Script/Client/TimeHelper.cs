@@ -23,7 +23,7 @@ namespace Assets.Script.Client
             if (_pause)
                 return;
 
-            _pauseTime = NowPrivate;
+            _pauseTime = UnpausedNow;
             _pause = true;
         }
 
@@ -39,8 +39,8 @@ namespace Assets.Script.Client
             _gap = (time - DateTime.UtcNow).TotalMilliseconds;
         }
 
-        public static DateTime Now => _pause ? _pauseTime : NowPrivate;
+        public static DateTime Now => _pause ? _pauseTime : UnpausedNow;
 
-        static DateTime NowPrivate => DateTime.UtcNow.AddMilliseconds(_gap);
+        static DateTime UnpausedNow => DateTime.UtcNow.AddMilliseconds(_gap);
     }
 }

@@ -49,7 +49,7 @@ namespace Assets.Script.Client
         }
 
         /// <summary>
-        /// If both fields are integers, this division truncates to 0 or 1.
+        /// RepairExp over MaxRepairExp, both floats.
         /// </summary>
         public float RepairExpFillRate => _record.RepairExp / _record.MaxRepairExp;
 

@@ -32,9 +32,9 @@ namespace Assets.Script.Client.Alpha3 {
             long assets = CharacterManager.Me.ItemCenter.FindAllByRole(_assetType).Sum(t => t.Quantity);
             // With no handler subscribed the condition counts as met; with several handlers only
             // the last one's result is used.
-            bool flag = (this.OnCondition == null) ? true : this.OnCondition();
+            bool conditionMet = (this.OnCondition == null) ? true : this.OnCondition();
             bool enough = ((assets >= _quantity) 
-                        && flag);
+                        && conditionMet);
             GetComponent<Button>().interactable = enough;
             // Short of the cost, the label turns orange-red (255, 45, 0).
             this._quantityText.color = (enough ? Color.black : new Color(((float)(255)) / 255, ((float)(45)) / 255, ((float)(0)) / 255));

@@ -70,9 +70,9 @@ namespace Assets.Script.Client.Alpha3 {
                     // Combat music begins at the quest's start time, DoneTime minus
                     // DurationSeconds. If that is still ahead, the switch is delayed by the
                     // remaining seconds.
-                    DateTime combat = quest.Record.DoneTime.AddSeconds(-quest.Record.DurationSeconds);
-                    if ((combat > TimeHelper.Now)) {
-                        this.Invoke("PlayCombat", ((float)((combat - TimeHelper.Now).TotalSeconds)));
+                    DateTime combatStart = quest.Record.DoneTime.AddSeconds(-quest.Record.DurationSeconds);
+                    if ((combatStart > TimeHelper.Now)) {
+                        this.Invoke("PlayCombat", ((float)((combatStart - TimeHelper.Now).TotalSeconds)));
                     }
                     else {
                         this.PlayCombat();

@@ -82,12 +82,12 @@ namespace Assets.Script.Client.Alpha3
         {
             // Elapsed over total span, e.g. 30 s into a 120 s action gives 0.25; a zero span
             // divides by zero.
-            var interval        = (TimeHelper.Now - _startTime).TotalMilliseconds
+            var progress        = (TimeHelper.Now - _startTime).TotalMilliseconds
                                 / (_endTime - _startTime).TotalMilliseconds;
             // Lerp clamps to 0..1, so times before the start or past the end pin the bar to empty
             // or full.
-            var next            = Mathf.Lerp(0.0f, 1.0f, (float) interval);
-            _progressImage.fillAmount         = next;
+            var fillAmount      = Mathf.Lerp(0.0f, 1.0f, (float) progress);
+            _progressImage.fillAmount         = fillAmount;
         }
 
         void CharacterActionObject_OnTick()

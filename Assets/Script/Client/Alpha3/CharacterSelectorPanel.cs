@@ -58,10 +58,10 @@ namespace Assets.Script.Client.Alpha3
             // Results are appended, not replaced, so paged results accumulate in the list.
             foreach (var row in CharacterManager.SearchResult)
             {
-                _listBox.Add<CharacterSelectorEntry>(t1 =>
+                _listBox.Add<CharacterSelectorEntry>(entry =>
                                                      {
-                                                         t1.ActiveCharacter    =  row;
-                                                         t1.OnSelected         += CharacterSelectorEntry_OnSelected;
+                                                         entry.ActiveCharacter    =  row;
+                                                         entry.OnSelected         += CharacterSelectorEntry_OnSelected;
                                                      });
             }
 

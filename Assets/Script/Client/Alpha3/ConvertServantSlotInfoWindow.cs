@@ -93,9 +93,9 @@ namespace Assets.Script.Client.Alpha3
                     }
                 }
 
-                _candidateListBox.Add<ServantCard>(t1 =>
+                _candidateListBox.Add<ServantCard>(card =>
                                                    {
-                                                       t1.SetServantCandidate(ServantRoleType.Leader, _targetItemRole, i, _targetIndex, null);
+                                                       card.SetServantCandidate(ServantRoleType.Leader, _targetItemRole, i, _targetIndex, null);
                                                    });
             }
         }

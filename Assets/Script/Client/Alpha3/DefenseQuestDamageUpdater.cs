@@ -37,9 +37,9 @@ namespace Assets.Script.Client.Alpha3
             var messageColor    = stage.Durability >= quest.TotalDamage ? "#FFFFFF" : "#FF4500";
             // The reduction is one minus the damage rate, e.g. a rate of 0.8 shows as ▼20%; a rate
             // of 1 or more hides it.
-            var damageRate      = 1.0f - stage.Record.DamageRate;
-            if (damageRate > 0.0f)
-                _text.text    = $"{quest.Record.Stage}. {LocaleStringManager.Table["$c_damage"]} : <color={messageColor}>{quest.TotalDamage:N0}</color> (<color=#ADFF2F>▼{damageRate:P0}</color>)";
+            var damageReduction = 1.0f - stage.Record.DamageRate;
+            if (damageReduction > 0.0f)
+                _text.text    = $"{quest.Record.Stage}. {LocaleStringManager.Table["$c_damage"]} : <color={messageColor}>{quest.TotalDamage:N0}</color> (<color=#ADFF2F>▼{damageReduction:P0}</color>)";
             else
                 _text.text    = $"{quest.Record.Stage}. {LocaleStringManager.Table["$c_damage"]} : <color={messageColor}>{quest.TotalDamage:N0}</color>";
         }

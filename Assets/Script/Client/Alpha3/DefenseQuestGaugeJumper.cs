@@ -32,9 +32,9 @@ namespace Assets.Script.Client.Alpha3
 
         void Jump()
         {
-            var active    = CharacterManager.Me.DefenseQuestCenter.Active;
+            var defenseQuest    = CharacterManager.Me.DefenseQuestCenter.Active;
             // Stops once the quest is playing or the countdown runs out.
-            if (active.Playing || _count <= 0)
+            if (defenseQuest.Playing || _count <= 0)
             {
                 CancelJump();
             }

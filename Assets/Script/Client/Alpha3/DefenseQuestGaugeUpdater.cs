@@ -27,10 +27,10 @@ namespace Assets.Script.Client.Alpha3
                 return;
             }
 
-            var active         = CharacterManager.Me.StageCenter.Active;
+            var stage         = CharacterManager.Me.StageCenter.Active;
             // Capped at 1 so points above the maximum do not overfill; the color moves from light
             // salmon to orange-red as it fills.
-            var fillAmount       = Mathf.Min((float) active.Record.DefenseQuestPoint / active.DefenseQuestMaxPoint, 1.0f);
+            var fillAmount       = Mathf.Min((float) stage.Record.DefenseQuestPoint / stage.DefenseQuestMaxPoint, 1.0f);
             GetComponent<Image>().fillAmount = fillAmount;
             GetComponent<Image>().color      = Color.Lerp(new Color(1.0f, 0.62745f, 0.47843f), new Color(1.0f, 0.27f, 0.0f), fillAmount);
         }

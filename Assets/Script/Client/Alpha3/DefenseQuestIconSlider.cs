@@ -21,8 +21,8 @@ namespace Assets.Script.Client.Alpha3
         protected override void OnUpdate()
         {
             var endPoint            = CharacterManager.Me.StageCenter.Active.Record.DefenseQuestPoint;
-            var interval        = endPoint - _startPoint;
-            if (interval != 0)
+            var diff        = endPoint - _startPoint;
+            if (diff != 0)
             {
                 // The first reading, while the start point is still zero, only records the value
                 // without animating.
@@ -31,7 +31,7 @@ namespace Assets.Script.Client.Alpha3
                     SlidingImage.CreateNew(
                                            transform.position,
                                            "Image/Difficulty",
-                                           interval > 0 ? SlidingImage.Direction.Top : SlidingImage.Direction.Bottom,
+                                           diff > 0 ? SlidingImage.Direction.Top : SlidingImage.Direction.Bottom,
                                            transform);
                 }
 

@@ -21,16 +21,16 @@ namespace Assets.Script.Client.Alpha3
         protected override void OnUpdate()
         {
             var endPoint            = CharacterManager.Me.StageCenter.Active.Record.DefenseQuestPoint;
-            var interval        = endPoint - _startPoint;
-            if (interval != 0)
+            var diff        = endPoint - _startPoint;
+            if (diff != 0)
             {
                 // The first reading, while the start point is still zero, only records the value
                 // without animating.
                 if (_startPoint > 0)
                 {
                     SlidingLabel.CreateNew(transform.position,
-                                           interval.ToString("+#;-#;0"),
-                                           interval > 0 ? SlidingLabel.Direction.Top : SlidingLabel.Direction.Bottom,
+                                           diff.ToString("+#;-#;0"),
+                                           diff > 0 ? SlidingLabel.Direction.Top : SlidingLabel.Direction.Bottom,
                                            transform);
                 }
 

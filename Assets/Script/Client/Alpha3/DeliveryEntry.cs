@@ -168,37 +168,37 @@ namespace Assets.Script.Client.Alpha3
             Ticking = false;
         }
 
-        private void SetOpenState(DeliveryQuest value)
+        private void SetOpenState(DeliveryQuest deliveryQuest)
         {
             _closedStateGroup._root.SetActive(false);
             _openStateGroup._root.SetActive(true);
             _waitingStateGroup._root.SetActive(false);
             // The required quantity is passed twice, at positions 1 and 3, so the locale string
             // can show it in the title and again as the denominator of the progress.
-            _openStateGroup._descriptionText.text = string.Format(LocaleStringManager.Table["$c_deliveryopendesc"], value.ObjectDisplayName, value.Record.ObjectQuantity, value.CurrentObjectQuantity, value.Record.ObjectQuantity);
+            _openStateGroup._descriptionText.text = string.Format(LocaleStringManager.Table["$c_deliveryopendesc"], deliveryQuest.ObjectDisplayName, deliveryQuest.Record.ObjectQuantity, deliveryQuest.CurrentObjectQuantity, deliveryQuest.Record.ObjectQuantity);
             // The button stays visible but is only clickable once the quest reports Done.
-            _openStateGroup._fulfillButton.interactable = value.Done;
+            _openStateGroup._fulfillButton.interactable = deliveryQuest.Done;
             _activeGaugeImage = _openStateGroup._gaugeImage;
             _activeGaugeValueText = _openStateGroup._gaugeValueText;
-            _durationMilliseconds = value.Record.DurationMilliseconds;
+            _durationMilliseconds = deliveryQuest.Record.DurationMilliseconds;
             // The open window ends one cooldown before expiry; the waiting window then covers the
             // duration plus that cooldown up to expiry.
-            _endTime = value.Record.ExpireTime.AddMilliseconds(-value.Record.CooldownMilliseconds);
+            _endTime = deliveryQuest.Record.ExpireTime.AddMilliseconds(-deliveryQuest.Record.CooldownMilliseconds);
             // An open window that has already ended draws nothing and leaves the gauge as it was
             // last set.
             Drawing = _endTime > TimeHelper.Now;
             Ticking = _endTime > TimeHelper.Now;
         }
 
-        private void SetWaitingState(DeliveryQuest value)
+        private void SetWaitingState(DeliveryQuest deliveryQuest)
         {
             _closedStateGroup._root.SetActive(false);
             _openStateGroup._root.SetActive(false);
             _waitingStateGroup._root.SetActive(true);
             _activeGaugeImage = _waitingStateGroup._gaugeImage;
             _activeGaugeValueText = _waitingStateGroup._gaugeValueText;
-            _durationMilliseconds = value.Record.DurationMilliseconds + value.Record.CooldownMilliseconds;
-            _endTime = value.Record.ExpireTime;
+            _durationMilliseconds = deliveryQuest.Record.DurationMilliseconds + deliveryQuest.Record.CooldownMilliseconds;
+            _endTime = deliveryQuest.Record.ExpireTime;
             Drawing = _endTime > TimeHelper.Now;
             Ticking = _endTime > TimeHelper.Now;
         }

@@ -53,16 +53,16 @@ namespace Assets.Script.Client.Alpha3
                 Drawing = false;
                 _shakedIcon.enabled = false;
             }
-            Stage stageRef = CharacterManager.Me.StageCenter.Active;
+            Stage stage = CharacterManager.Me.StageCenter.Active;
             if (_activeCache != null)
             {
                 // The fight ends at zero durability or at the done time, whichever comes first.
-                if (stageRef.Durability <= 0 || TimeHelper.Now >= _endTime)
+                if (stage.Durability <= 0 || TimeHelper.Now >= _endTime)
                 {
                     _activeCache = null;
                     _endTime = DateTime.MaxValue;
                     _previousTime = DateTime.MaxValue;
-                    _previousDurability = stageRef.Durability;
+                    _previousDurability = stage.Durability;
                     _startTime = DateTime.MaxValue;
                     Drawing = false;
                     // complete
@@ -74,7 +74,7 @@ namespace Assets.Script.Client.Alpha3
             {
                 // With no fight running, any durability lock left from a previous fight is
                 // released.
-                stageRef.ClearDurabilityLock();
+                stage.ClearDurabilityLock();
                 // A start still waiting is dropped, then queued again for the quest now active.
                 CancelInvoke(nameof(StartCombat));
                 DefenseQuest quest = CharacterManager.Me.DefenseQuestCenter.Active;
@@ -96,13 +96,13 @@ namespace Assets.Script.Client.Alpha3
 
         private void DurabilityGaugeUpdater_OnDraw()
         {
-            Stage stageRef = CharacterManager.Me.StageCenter.Active;
+            Stage stage = CharacterManager.Me.StageCenter.Active;
             // The lock grows once per whole elapsed second, counting the first second, e.g. 10
             // damage per second at 2.4 s elapsed gives 10 × 3 = 30.
             int lockedDurability = (int)(_activeCache.DamagePerSecond * (int)((TimeHelper.Now - _startTime).TotalSeconds + 1));
-            stageRef.SetDurabilityLock(lockedDurability);
-            PlaySliding(stageRef.Durability);
-            SetGauge(stageRef);
+            stage.SetDurabilityLock(lockedDurability);
+            PlaySliding(stage.Durability);
+            SetGauge(stage);
             // Checked after drawing so this frame's durability is already shown before the fight
             // can end.
             CheckState();

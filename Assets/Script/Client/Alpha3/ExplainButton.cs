@@ -18,10 +18,10 @@ namespace Assets.Script.Client.Alpha3
             // Showing the explanation counts as reading it, so a shining hint under this button is
             // confirmed and hidden.
             NoticeBoxPanel.Show(LocaleStringManager.Table[_description], 3f, true);
-            ExplainShiningAnimation otherRef = GetComponentInChildren<ExplainShiningAnimation>();
-            if (otherRef != null)
+            ExplainShiningAnimation shiningAnimation = GetComponentInChildren<ExplainShiningAnimation>();
+            if (shiningAnimation != null)
             {
-                otherRef.Confirm();
+                shiningAnimation.Confirm();
             }
         }
     }

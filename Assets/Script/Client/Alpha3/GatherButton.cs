@@ -29,10 +29,10 @@ namespace Assets.Script.Client.Alpha3
         {
             // The first gatherable item of the configured role is chosen; a click with none does
             // nothing.
-            Item value = CharacterManager.Me.ItemCenter.FindAllByRole(_itemRole).Where(t => t.Gatherable).FirstOrDefault();
-            if (value != null)
+            Item item = CharacterManager.Me.ItemCenter.FindAllByRole(_itemRole).Where(t => t.Gatherable).FirstOrDefault();
+            if (item != null)
             {
-                CharacterManager.Me.Action.RequestStartGather(value);
+                CharacterManager.Me.Action.RequestStartGather(item);
             }
         }
 

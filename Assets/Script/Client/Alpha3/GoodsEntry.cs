@@ -25,7 +25,7 @@ namespace Assets.Script.Client.Alpha3
         /// If the sprite is missing, a transparent image is used so no stale icon is left from a
         /// reused row.
         /// </summary>
-        private string IconImagePath { set { Sprite temp = Resources.Load<Sprite>(value); if (temp == null) { temp = Resources.Load<Sprite>("Image/Transparent"); } _iconImage.overrideSprite = temp; } }
+        private string IconImagePath { set { Sprite sprite = Resources.Load<Sprite>(value); if (sprite == null) { sprite = Resources.Load<Sprite>("Image/Transparent"); } _iconImage.overrideSprite = sprite; } }
 
         private void Awake()
         {
@@ -59,12 +59,12 @@ namespace Assets.Script.Client.Alpha3
                 {
                     _buyButton1.gameObject.SetActive(true);
                     _buyButton2.gameObject.SetActive(false);
-                    Product p = _activeGoods.Product;
+                    Product product = _activeGoods.Product;
                     // Real-money text comes from the store product's localized metadata rather
                     // than from the locale table.
-                    _descriptionText.text = p.metadata.localizedDescription;
-                    _quantityText1.text = p.metadata.localizedPriceString;
-                    _titleText.text = p.metadata.localizedTitle;
+                    _descriptionText.text = product.metadata.localizedDescription;
+                    _quantityText1.text = product.metadata.localizedPriceString;
+                    _titleText.text = product.metadata.localizedTitle;
                 }
                 else
                 {

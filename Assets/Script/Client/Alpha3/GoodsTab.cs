@@ -27,18 +27,18 @@ namespace Assets.Script.Client.Alpha3
             {
                 var allGoods = GoodsManager.AllProducts.Where(t => t.Record.PageNumber == _pageNumber).ToArray();
                 var allBoughtGoods = allGoods.Where(t => UserManager.Me.Record.BoughtOnceGoods.Contains(t.Record.Group)).ToArray();
-                Goods[] states = allGoods.Except(allBoughtGoods).ToArray();
+                Goods[] availableGoods = allGoods.Except(allBoughtGoods).ToArray();
                 GoodsEntry[] allEntries = _listBox.GetAllEntries<GoodsEntry>().ToArray();
                 // Entries whose goods have been bought or moved off the page are removed.
-                GoodsEntry[] iters1 = allEntries.Where(t => !states.Contains(t.ActiveGoods)).ToArray();
-                foreach (GoodsEntry iter in iters1)
+                GoodsEntry[] staleEntries = allEntries.Where(t => !availableGoods.Contains(t.ActiveGoods)).ToArray();
+                foreach (GoodsEntry entry in staleEntries)
                 {
-                    _listBox.Remove(iter.gameObject);
+                    _listBox.Remove(entry.gameObject);
                 }
                 // Adds only goods that have no entry yet, comparing against entries read before
                 // the removals.
-                Goods[] iters2 = states.Where(t1 => allEntries.All(t2 => t2.ActiveGoods != t1)).ToArray();
-                foreach (Goods row in iters2)
+                Goods[] newGoods = availableGoods.Where(goods => allEntries.All(entry => entry.ActiveGoods != goods)).ToArray();
+                foreach (Goods row in newGoods)
                 {
                     _listBox.Add<GoodsEntry>(t => t.ActiveGoods = row);
                 }

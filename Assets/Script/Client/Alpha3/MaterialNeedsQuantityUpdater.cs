@@ -28,7 +28,7 @@ namespace Assets.Script.Client.Alpha3
             if (recipe == null)
                 return;
 
-            _root.gameObject.SetActive(recipe.Active);
+            _root.SetActive(recipe.Active);
             if (recipe.Active)
             {
                 // All slots are hidden first because Zip pairs only as many slots as there are
@@ -36,8 +36,8 @@ namespace Assets.Script.Client.Alpha3
                 foreach (var item in _quantityTexts)
                     item.gameObject.SetActive(false);
 
-                var values = recipe.Record.Materials.Zip(_quantityTexts, (m, t) => new { m, t });
-                foreach (var value in values)
+                var materialTexts = recipe.Record.Materials.Zip(_quantityTexts, (m, t) => new { m, t });
+                foreach (var value in materialTexts)
                 {
                     // Black text means enough of this material is held; white means too little.
                     if (recipe.Owner.ItemCenter.Has(value.m.ItemRole, value.m.Quantity))
@@ -57,8 +57,8 @@ namespace Assets.Script.Client.Alpha3
                     item.gameObject.SetActive(false);
 
                 // Back images are paired the same way, so surplus images also stay hidden.
-                var values2 = recipe.Record.Materials.Zip(_backImages, (m, i) => new { m, i });
-                foreach (var value in values2)
+                var materialImages = recipe.Record.Materials.Zip(_backImages, (m, i) => new { m, i });
+                foreach (var value in materialImages)
                 {
                     if (recipe.Owner.ItemCenter.Has(value.m.ItemRole, value.m.Quantity))
                     {

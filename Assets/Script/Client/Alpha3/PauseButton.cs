@@ -7,8 +7,8 @@ namespace Assets.Script.Client.Alpha3
         public void OnClick()
         {
             // Pausing goes through the first PacketManagerChecker in the scene.
-            var pmc = FindObjectOfType<PacketManagerChecker>();
-            pmc.Pause();
+            var checker = FindObjectOfType<PacketManagerChecker>();
+            checker.Pause();
         }
     }
 }

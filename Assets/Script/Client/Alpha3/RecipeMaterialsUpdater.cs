@@ -41,57 +41,57 @@ namespace Assets.Script.Client.Alpha3
             // The slot order is Coal 0, Wood 1, Iron 2, Stone 3, Fiber 4, Leather 5, Sulfur 6, the
             // same as in RecipeEntry.ReorderMaterials. Both arrays need seven entries. An unknown
             // role is skipped here.
-            foreach (BuyingPriceData bpd in recipe.Record.Materials)
+            foreach (BuyingPriceData material in recipe.Record.Materials)
             {
-                switch (bpd.ItemRole)
+                switch (material.ItemRole)
                 {
                     case ItemRoleType.Wood:
                     {
                         _materials[1].SetActive(true);
 
-                        _texts    [1].text = bpd.Quantity.ToString();
+                        _texts    [1].text = material.Quantity.ToString();
                     }
                         break;
                     case ItemRoleType.Fiber:
                     {
                         _materials[4].SetActive(true);
 
-                        _texts    [4].text = bpd.Quantity.ToString();
+                        _texts    [4].text = material.Quantity.ToString();
                     }
                         break;
                     case ItemRoleType.Stone:
                     {
                         _materials[3].SetActive(true);
 
-                        _texts    [3].text = bpd.Quantity.ToString();
+                        _texts    [3].text = material.Quantity.ToString();
                     }
                         break;
                     case ItemRoleType.Coal:
                     {
                         _materials[0].SetActive(true);
 
-                        _texts    [0].text = bpd.Quantity.ToString();
+                        _texts    [0].text = material.Quantity.ToString();
                     }
                         break;
                     case ItemRoleType.Leather:
                     {
                         _materials[5].SetActive(true);
 
-                        _texts    [5].text = bpd.Quantity.ToString();
+                        _texts    [5].text = material.Quantity.ToString();
                     }
                         break;
                     case ItemRoleType.Sulfur:
                     {
                         _materials[6].SetActive(true);
 
-                        _texts    [6].text = bpd.Quantity.ToString();
+                        _texts    [6].text = material.Quantity.ToString();
                     }
                         break;
                     case ItemRoleType.Iron:
                     {
                         _materials[2].SetActive(true);
 
-                        _texts    [2].text = bpd.Quantity.ToString();
+                        _texts    [2].text = material.Quantity.ToString();
                     }
                         break;
                 }

@@ -150,19 +150,19 @@ namespace Assets.Script.Client.Alpha3
 		protected override void OnUpdate()
 		{
 			Recipe[] newRows = CharacterManager.Me.RecipeCenter.All.ToArray();
-			RecipeEntry[] olds = _listBox.GetAllEntries<RecipeEntry>().ToArray();
+			RecipeEntry[] oldEntries = _listBox.GetAllEntries<RecipeEntry>().ToArray();
 			// A row counts as present when newRows.Contains finds it, so membership rests on
 			// Recipe equality; entries whose recipe is no longer held are dropped, and the rest
 			// keep their widget and state.
-			foreach (RecipeEntry entity in
-				olds.Where(
-					entity => { return newRows.Contains(entity.ActiveRecipe) == false; }).ToArray())
+			foreach (RecipeEntry entry in
+				oldEntries.Where(
+					entry => { return newRows.Contains(entry.ActiveRecipe) == false; }).ToArray())
 			{
-				_listBox.Remove(entity.gameObject);
+				_listBox.Remove(entry.gameObject);
 			}
 			{
 				// append
-				Recipe[] oldRows = olds.Select(entity => entity.ActiveRecipe).ToArray();
+				Recipe[] oldRows = oldEntries.Select(entry => entry.ActiveRecipe).ToArray();
 				// Only recipes not already shown get a new entry, so an unchanged recipe list adds
 				// nothing; duplicates in newRows would each get an entry, since appendable is not
 				// de-duplicated.

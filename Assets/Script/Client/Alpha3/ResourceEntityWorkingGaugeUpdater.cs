@@ -85,7 +85,7 @@ namespace Assets.Script.Client.Alpha3
         {
             ActiveRecipeListening = true;
             ServantListening = true;
-            OnDraw += ServantWorkingGaugeUpdater_OnDraw;
+            OnDraw += ResourceEntityWorkingGaugeUpdater_OnDraw;
             // The servant outlives this gauge, so its handlers are detached on destroy.
             OnDestroying += () => ActiveServant = null;
             _gaugeImage = GetComponent<Image>();
@@ -103,7 +103,7 @@ namespace Assets.Script.Client.Alpha3
                 .FirstOrDefault();
         }
 
-        private void ServantWorkingGaugeUpdater_OnDraw()
+        private void ResourceEntityWorkingGaugeUpdater_OnDraw()
         {
             var now = TimeHelper.Now;
             // Elapsed over total interval, clamped to 0..1; the MinValue/MaxValue defaults are

@@ -386,16 +386,16 @@ namespace Assets.Script.Client.Alpha3
             PointerEventData data = e as PointerEventData;
 
             // Create an image for the dragging.
-            var gameObject = new GameObject("ImitationForDragging");
-            gameObject.transform.SetParent(transform, false);
-            gameObject.transform.SetParent(Canvas.FindObjectOfType<Canvas>().transform);
+            var imitation = new GameObject("ImitationForDragging");
+            imitation.transform.SetParent(transform, false);
+            imitation.transform.SetParent(Canvas.FindObjectOfType<Canvas>().transform);
 
             // Adjust the size of it to the original one.
-            var rt = gameObject.AddComponent<RectTransform>();
+            var rt = imitation.AddComponent<RectTransform>();
             rt.sizeDelta = data.pointerDrag.GetComponent<RectTransform>().sizeDelta;
 
             // Set the sprite same as the original.
-            var image = gameObject.AddComponent<Image>();
+            var image = imitation.AddComponent<Image>();
             image.overrideSprite = data.pointerDrag.GetComponent<Image>().overrideSprite;
 
             // The copy must not take raycasts. Otherwise pointerEnter at drag end would hit the
@@ -403,7 +403,7 @@ namespace Assets.Script.Client.Alpha3
             image.raycastTarget = false;
             image.type = Image.Type.Sliced;
 
-            _imitationForDragging = gameObject;
+            _imitationForDragging = imitation;
         }
 
         /// <summary>

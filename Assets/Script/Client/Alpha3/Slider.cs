@@ -53,10 +53,10 @@ namespace Assets.Script.Client.Alpha3
             {
                 _nextTarget.transform.position = _originalPosition;
                 var slider = _nextTarget.GetComponent<Slider>();
-                var tmp = slider.OnPageChanged;
-                if (tmp != null)
+                var handler = slider.OnPageChanged;
+                if (handler != null)
                 {
-                    tmp(slider, slider._pageNumber);
+                    handler(slider, slider._pageNumber);
                 }
                 gameObject.SetActive(false);
             }

@@ -12,7 +12,7 @@ namespace Assets.Script.Client.Alpha3
         public Image _gaugeImage;
         public GameObject _slidingBasisPosition1;
         public GameObject _slidingBasisPosition2;
-        private int _startTimeMachine;
+        private int _lastTimeMachinePoint;
         public Text _valueText;
 
         private void Awake()
@@ -22,39 +22,39 @@ namespace Assets.Script.Client.Alpha3
 
         protected override void OnUpdate()
         {
-            int Delta = CharacterManager.Me.TimeMachineCenter.Active.Record.TimeMachinePoint - _startTimeMachine;
+            int delta = CharacterManager.Me.TimeMachineCenter.Active.Record.TimeMachinePoint - _lastTimeMachinePoint;
             // The zero check on the remembered value skips popups on the first update, so the
             // initial load does not show a gain from zero; a genuine change from zero is skipped
             // too.
-            if (_startTimeMachine > 0 && Delta != 0)
+            if (_lastTimeMachinePoint > 0 && delta != 0)
             {
                 SlidingImage.CreateNew(
                     _slidingBasisPosition1.transform.position,
                     "Image/TimeMachine",
-                    Delta > 0 ? SlidingImage.Direction.Top : SlidingImage.Direction.Bottom,
+                    delta > 0 ? SlidingImage.Direction.Top : SlidingImage.Direction.Bottom,
                     _slidingBasisPosition1.transform);
 
                 SlidingLabel.CreateNew(
                     _slidingBasisPosition2.transform.position,
-                    Delta.ToString("+#;-#;0"),
-                    Delta > 0 ? SlidingLabel.Direction.Top : SlidingLabel.Direction.Bottom,
+                    delta.ToString("+#;-#;0"),
+                    delta > 0 ? SlidingLabel.Direction.Top : SlidingLabel.Direction.Bottom,
                     _slidingBasisPosition2.transform);
 
-                if (Delta > 0)
+                if (delta > 0)
                     AudioManager.PlayFx("AudioSource/TimeMachine");
             }
             // Remembered after the comparison so the next update measures its delta from this
             // value.
-            _startTimeMachine = CharacterManager.Me.TimeMachineCenter.Active.Record.TimeMachinePoint;
+            _lastTimeMachinePoint = CharacterManager.Me.TimeMachineCenter.Active.Record.TimeMachinePoint;
             // Capped at 1 so overflowing points show a full bar and "100%"; e.g. 150 of 100 gives
             // fill 1.0. A zero maximum divides to infinity or NaN.
-            var Fill = Mathf.Min(CharacterManager.Me.TimeMachineCenter.Active.Record.TimeMachinePoint / (float)CharacterManager.Me.TimeMachineCenter.Active.Record.MaxTimeMachinePoint, 1.0f);
+            var fill = Mathf.Min(CharacterManager.Me.TimeMachineCenter.Active.Record.TimeMachinePoint / (float)CharacterManager.Me.TimeMachineCenter.Active.Record.MaxTimeMachinePoint, 1.0f);
 
-            _gaugeImage.fillAmount = Fill;
+            _gaugeImage.fillAmount = fill;
             _valueText.text = string.Format("{0:N0}/{1:N0} ({2:P0})",
                 CharacterManager.Me.TimeMachineCenter.Active.Record.TimeMachinePoint,
                 CharacterManager.Me.TimeMachineCenter.Active.Record.MaxTimeMachinePoint,
-                Fill);
+                fill);
         }
     }
 }

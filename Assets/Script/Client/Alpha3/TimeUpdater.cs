@@ -86,8 +86,8 @@ namespace Assets.Script.Client.Alpha3
                 // hour or more shows "2h 5m", with total hours not wrapping at 24.
                 if (timeSpan.TotalHours < 1)
                 {
-                    var data = new DateTime(Math.Max(timeSpan.Ticks, 0));
-                    _timeText.text = data.ToString("mm:ss");
+                    var remaining = new DateTime(Math.Max(timeSpan.Ticks, 0));
+                    _timeText.text = remaining.ToString("mm:ss");
                 }
                 else
                 {

@@ -10,12 +10,12 @@ namespace Assets.Script.Client.PacketHandlers
         public override void Do()
         {
             // Characterの更新
-            var local = UserManager.Me.CharacterCenter.Upsert(Packet.CharacterDataRecord, Logger.Reporter);
+            var character = UserManager.Me.CharacterCenter.Upsert(Packet.CharacterDataRecord, Logger.Reporter);
 
             // 行動を更新してStartに移行
-            local.Action.ReceiveReply();
+            character.Action.ReceiveReply();
             // The reply is marked as received before the action starts.
-            local.Action.Start();
+            character.Action.Start();
         }
     }
 }

@@ -10,7 +10,7 @@ namespace Assets.Script.Client.Title
     [RequireComponent(typeof(Button))]
     public class CharacterCreateButton : MonoBehaviour
     {
-        string _value;
+        string _characterName;
 
         public void OnClick()
         {
@@ -18,7 +18,7 @@ namespace Assets.Script.Client.Title
             PacketManager.Send(new CharacterChoice
             {
                 CharacterInstanceId = 0,
-                CharacterName = _value
+                CharacterName = _characterName
             });
         }
 
@@ -31,7 +31,7 @@ namespace Assets.Script.Client.Title
         public void OnValueChanged(string value)
         {
             GetComponent<Button>().interactable = value.Length > 0;
-            _value = value;
+            _characterName = value;
         }
     }
 }

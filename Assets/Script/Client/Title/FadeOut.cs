@@ -32,19 +32,19 @@ namespace Assets.Script.Client.Title
             int end = 1;
 
             // This is a wall-clock deadline, so the fade ignores Time.timeScale.
-            var time = DateTime.UtcNow.AddMilliseconds(_durationMilliseconds);
-            for (; DateTime.UtcNow < time;)
+            var deadline = DateTime.UtcNow.AddMilliseconds(_durationMilliseconds);
+            for (; DateTime.UtcNow < deadline;)
             {
                 // t is the fraction of time left. With 1000 ms and 250 ms remaining, t is 0.25 and
                 // alpha is 0.75.
-                float t = Mathf.Clamp01((float)((time - DateTime.UtcNow).TotalMilliseconds / _durationMilliseconds));
+                float t = Mathf.Clamp01((float)((deadline - DateTime.UtcNow).TotalMilliseconds / _durationMilliseconds));
                 var a = Mathf.Lerp(begin, end, 1.0f - t);
                 
-                foreach (var i in images)
+                foreach (var image in images)
                 {
-                    var c = i.color;
+                    var c = image.color;
                     c.a = a;
-                    i.color = c;
+                    image.color = c;
                 }
 
                 foreach (var text in texts)
@@ -57,18 +57,18 @@ namespace Assets.Script.Client.Title
             }
 
             // The loop ends before alpha reaches exactly 1, so full opacity is set here.
-            foreach (var i in images)
+            foreach (var image in images)
             {
-                var c = i.color;
+                var c = image.color;
                 c.a = end;
-                i.color = c;
+                image.color = c;
             }
 
-            foreach (var t in texts)
+            foreach (var text in texts)
             {
-                var c = t.color;
+                var c = text.color;
                 c.a = end;
-                t.color = c;
+                text.color = c;
             }
             if (_next != null)
             {

@@ -28,10 +28,10 @@ namespace Assets.Script.Client.Title
             {
                 _emptyRoot.SetActive(false);
                 _usedRoot.SetActive(true);
-                TimeSpan timeSpan = TimeSpan.FromSeconds(_activeCharacter.Record.PlayTimeSeconds);
+                TimeSpan playTime = TimeSpan.FromSeconds(_activeCharacter.Record.PlayTimeSeconds);
                 // Uses the format arguments days, newline, hours, minutes and seconds; the locale
                 // format must use these positions.
-                _createTimeText.text = string.Format(LocaleStringManager.Table["$playtimefmt"], timeSpan.Days, Environment.NewLine, timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds);
+                _createTimeText.text = string.Format(LocaleStringManager.Table["$playtimefmt"], playTime.Days, Environment.NewLine, playTime.Hours, playTime.Minutes, playTime.Seconds);
                 _nameText.text = $"{_activeCharacter.Record.Name}{Environment.NewLine}#{_activeCharacter.Record.Tag}";
                 // A win takes priority over alive, and dead is shown whenever Alive is false.
                 if (_activeCharacter.Record.Alive)
