@@ -37,7 +37,7 @@ namespace Assets.Script.Client.Alpha3 {
                         && conditionMet);
             GetComponent<Button>().interactable = enough;
             // Short of the cost, the label turns orange-red (255, 45, 0).
-            this._quantityText.color = (enough ? Color.black : new Color(((float)(255)) / 255, ((float)(45)) / 255, ((float)(0)) / 255));
+            this._quantityText.color = (enough ? Color.black : new Color(255f / 255, 45f / 255, 0f / 255));
         }
         
         public event Func<bool> OnCondition;
